@@ -1,0 +1,181 @@
+/*
+ * Supplies the address-book table. RefreshData reads every contact from the device address book,
+ * groups the contacts into letter sections and keeps a ContactItem list for each section.
+ * RowSelected turns a tapped contact into a phone number for the PersonSelected event: a contact
+ * with one number is reported directly, and one with several goes through a reused PhoneChooser
+ * first. A second source applies the same number choice to a flat search-result list.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MonoTouch.UIKit;
+using MonoTouch.Foundation;
+using MonoTouch.AddressBook;
+using MonoTouch.CoreFoundation;
+using CalreVik;
+
+namespace CalreVik
+{
+	public class AdressBookData : UITableViewSource
+	{
+		public AdressBookData ()
+		{
+		}
+		
+		public void RefreshData()
+		{
+			names = new List<string>();
+			XMLHelper helper = new XMLHelper();
+			var en = new ABAddressBook().GetPeople().AsEnumerable().GetEnumerator();
+			while (en.MoveNext())
+			{
+				
+				ABPerson person = en.Current;
+				// Phone values are converted to strings, so ContactItem holds plain text rather
+				// than address-book values.
+				string[] phones = new string[person.GetPhones().Count] ;
+				for (int i = 0; i < person.GetPhones().Count; i++)
+				{
+					phones[i] = person.GetPhones()[i].Value.ToString();
+				}
+				helper.list.Add(new ContactItem(person.FirstName, person.LastName, phones, person.Id));
+	  
+			}
+			// sorting for the sectionlist
+			helper.list.Sort((person1, person2) => string.Compare(person1.lastName, person2.lastName));
+            // The names are then ordered by their second space-separated word, so every name must
+            // contain a space or Split(...)[1] throws.
+            names = helper.GetNames();
+			
+			// seceond version of making sections. I made my own. It is faster and requires less memory, but it is little complecated
+			IEnumerable<string> files = names.OrderBy(name => name.Split(new char[] { ' ' })[1]);
+				
+			// A section starts wherever a name does not begin with the current section's letter.
+			// For the ordered names Anna Bell, Alex Cole, Boris Dunn this counts 2 sections, A and
+			// B.
+			string ss = "";
+			int count = 0; 
+			foreach (var file in files) 
+			{
+				if (ss.Length == 0 || !file.StartsWith(ss))
+				{
+					count++;
+					ss = file[0].ToString();
+				}
+			}
+			
+			sectionList = new string[count];
+			sectionElements = new Dictionary<int, List<ContactItem>>();
+			filtredNames = new List<string>();
+			// The filtered list starts as a full copy of names, so with no search every name is
+			// shown.
+			filtredNames.AddRange(names);
+			ss = "";
+			int k = 0;
+			foreach (var elem in files)
+			{
+				if (ss.Length == 0 || !elem.StartsWith(ss))
+				{
+					sectionList[k] = elem[0].ToString();
+					ss = sectionList[k];
+					k++;
+				}
+				
+				string[] nameslist = elem.Split(' ');
+				
+				// The contact is found by exact first and last name, so two contacts with the same
+				// name both map to the first match; k-1 is the index of the section opened most
+				// recently.
+				ContactItem person = helper.list.Find(el => el.firstName == nameslist[0] && el.lastName == nameslist[1]);
+				if (!sectionElements.ContainsKey(k-1)) 
+				{
+					sectionElements.Add(k-1, new List<ContactItem>());
+				}
+				
+				sectionElements[k-1].Add(person);
+			}
+		}
+		
+		
+		public List<ContactItem> journal;
+        private PhoneChooser phoneChooser;
+
+        private string[] sectionList;            // names of the section in the adress book. ex.: A, B, C, D, #
+		private List<string> names;              // names of the persons in the address book
+		private List<string> filtredNames;       // names of persond filtred by the search
+		private Dictionary<int, List<ContactItem>> sectionElements;       // ibformation about what persons are in a particular section
+        public event PersonSelectedHandler PersonSelected;
+
+        public override void RowSelected(MonoTouch.UIKit.UITableView tableView, MonoTouch.Foundation.NSIndexPath indexPath)
+        {
+            ContactItem person = sectionElements[indexPath.Section][indexPath.Row];
+            // With fewer than two numbers the first entry is used; with two or more the user picks
+            // one in the PhoneChooser, which is created once and reused.
+            if (person.phoneNumbers.Length < 2)
+            {
+                string phone_num = person.phoneNumbers[0];
+                if (person.phoneNumbers[0] == null)
+                    phone_num = person.phoneNumbers[1];
+                if (PersonSelected != null)
+                    PersonSelected(person, phone_num);
+            }
+            else
+            {
+                if (phoneChooser == null)
+                {
+                    phoneChooser = new PhoneChooser();
+                }
+                phoneChooser.Show(person.phoneNumbers, (pn) =>
+                {
+                    	PersonSelected(person, pn);
+                });
+            }
+
+            // The row is deselected without animation right after the number is reported or the
+            // chooser is shown.
+            tableView.DeselectRow(indexPath, false);
+        }
+    }
+}
+
+// user can search the person by his/her name
+internal class MySearchResultsSource : UITableViewSource
+{
+    public MySearchResultsSource()
+    {
+    }
+
+    public event PersonSelectedHandler PersonSelected;
+    public List<ContactItem> filteredJournal;
+    private PhoneChooser phoneChooser;
+
+    /// <summary>
+    /// Same number choice as the address-book source, but the list is flat, so only the row index
+    /// is used.
+    /// </summary>
+    public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+    {
+        ContactItem person = filteredJournal[indexPath.Row];
+        if (person.phoneNumbers.Length < 2)
+        {
+            string phone_num = person.phoneNumbers[0];
+            if (person.phoneNumbers[0] == null)
+                phone_num = person.phoneNumbers[1];
+            if (PersonSelected != null)
+                PersonSelected(person, phone_num);
+        }
+        else
+        {
+            if (phoneChooser == null)
+            {
+                phoneChooser = new PhoneChooser();
+            }
+            phoneChooser.Show(person.phoneNumbers, (pn) =>
+            {
+                	PersonSelected(person, pn);
+            });
+        }
+
+        tableView.DeselectRow(indexPath, false);
+    }
+}

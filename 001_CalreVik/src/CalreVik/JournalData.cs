@@ -1,0 +1,131 @@
+/*
+ * Supplies the recent-calls table. ReloadData picks up to five saved journal entries whose first
+ * two numbers are closest to the last called number. It then appends the entry for that number,
+ * taken from the journal or the address book, or created without a contact. RowSelected resolves a
+ * row to a phone number and raises PersonFromJournalSelected.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MonoTouch.UIKit;
+using MonoTouch.Foundation;
+using MonoTouch.AddressBook;
+
+namespace CalreVik
+{
+	public class JournalData : UITableViewSource
+	{
+		List<JournalPersons> tempJournal;
+		
+		public JournalData(IntPtr handle) : base(handle)
+		{
+		}
+		
+		public JournalData()
+		{
+		}
+
+		/*
+		 * данная функция должна применяться перед каждым появлением JournalViewController.
+		 * она делает данные обновленный данные журанала
+		 * */
+		public void ReloadData()
+		{
+			// достаем все номера и сортируем их как напоминание
+			XmlHelper helper = new XmlHelper();
+			JournalPersons tempPerson;
+			
+			tempJournal = new List<JournalPersons>();
+			tempJournal = tempJournal.Concat(helper.list).ToList();
+			// The distance is the smaller Levenshtein distance to phoneNumbers[0] and [1], so
+			// every saved entry needs a contact with at least two numbers here; the five smallest
+			// are kept.
+			tempJournal = tempJournal.OrderBy(x => Math.Min(Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers[0]),
+			                                   Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers[1])))
+				.Take(5).ToList();
+			
+			// если номер важный мы его ищем в бд
+			
+			tempPerson = tempJournal.FirstOrDefault(n => n.PhoneNumber == FrogGlobals.lastCalledNum);
+			// The matching entry is removed and added back at the end, so the last-called number
+			// is always the final row. With a match among the five the list keeps 5 rows; without
+			// one it grows to 6.
+			if (tempPerson != null)
+				tempJournal.Remove(tempPerson);
+			
+			// second look in adress book
+			if (tempPerson == null)
+			{
+				var abperson = new ABAddressBook().GetPeople()
+					.Where(p => p.GetPhones() != null && p.GetPhones().Any(ph => ph.Value == FrogGlobals.lastCalledNum))
+					.GetEnumerator();
+				if (abperson.MoveNext())
+				{
+					ABMultiValue<string> phonelist = abperson.Current.GetPhones();
+					string[] phones = new string[phonelist.Count];
+					for (int i = 0; i < phonelist.Count; i++)
+					{
+						phones[i] = phonelist[i].Value;
+					}
+					ContactItem cnt = new ContactItem(abperson.Current.FirstName, abperson.Current.LastName, phones, abperson.Current.Id);
+					tempPerson = new JournalPersons(cnt, FrogGlobals.lastCalledNum);
+				}
+				else
+				{
+					tempPerson = new JournalPersons(null, FrogGlobals.lastCalledNum);		
+				}
+			}
+			
+			tempJournal.Add(tempPerson);
+			
+			// journal keeps only entries that have a contact; table rows are still read from
+			// tempJournal.
+			journal = new List<ContactItem>();
+			foreach (var item in tempJournal)
+			{
+				if (item.ContactItem != null)
+				{
+					journal.Add(item.ContactItem);
+				}
+			}
+		}
+		
+		private List<ContactItem> journal;
+        private PhoneChooser phoneChooser;
+
+        public event PersonSelectedHandler PersonFromJournalSelected;
+
+		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+		{
+			tableView.ScrollToRow(indexPath, UITableViewScrollPosition.Top,  true);
+			
+			ContactItem person = tempJournal[indexPath.Row].ContactItem;
+			JournalPersons tempPerson = tempJournal[indexPath.Row];
+			string phoneNumber;
+			// A row for the last called number dials that number directly, even when it has no
+			// contact.
+			if (tempPerson.PhoneNumber == FrogGlobals.lastCalledNum)
+				phoneNumber = tempPerson.PhoneNumber;
+			else if (person.phoneNumbers.Length < 2)
+			{
+				phoneNumber = person.phoneNumbers[0];
+				if (person.phoneNumbers[0] == null)
+					phoneNumber = person.phoneNumbers[1];
+			}
+			else
+			{
+				if (phoneChooser == null)
+				{
+					phoneChooser = new PhoneChooser();
+				}
+				phoneChooser.Show(person.phoneNumbers, (pn) =>
+				                  {
+					PersonFromJournalSelected(person, pn);
+				                  });
+				// The event is raised from the chooser callback instead, so the method stops here.
+				return;
+			}
+			PersonFromJournalSelected(person, phoneNumber);
+		}
+	}
+}

@@ -1,0 +1,29 @@
+/*
+ * A table source holding the list of PurchasableItem given to its constructor; UIKit calls
+ * RowSelected with the tapped row's section and row in indexPath.
+ */
+namespace CalreVik
+{
+    using System.Collections.Generic;
+    using MonoTouch.CoreGraphics;
+    using MonoTouch.Foundation;
+    using MonoTouch.ObjCRuntime;
+    using MonoTouch.UIKit;
+
+    //Table source for show purchases
+    public partial class PurchasesData : UITableViewSource
+    {
+
+        List<PurchasableItem> purchases;
+
+        public PurchasesData(List<PurchasableItem> items)
+        {
+            
+        }
+
+        public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+        {
+        }
+    }
+
+}

@@ -1,0 +1,169 @@
+/*
+ * Builds the settings screen as a MonoTouch.Dialog form hosted inside this controller's view. The
+ * form has one call section per entry in FrogGlobals.currentCountries, a switch for sending
+ * internet traffic over SMS, and a link to the developers page. The switch handlers reset
+ * FrogGlobals to its standard settings before they store the new value. The developers page is
+ * created lazily and reused, and MakeInAppPurchases builds a shop that lists balance products with
+ * one or two buy options each.
+ */
+using System;
+using System.Linq;
+using MonoTouch.Foundation;
+using MonoTouch.UIKit;
+using MonoTouch.Dialog;
+
+namespace CalreVik
+{
+	public partial class Settings : UIViewController
+	{
+		private StyledStringElement Redirect;
+		private BooleanElement useSms;
+		private DialogViewController dvc;
+		private UIBarButtonItem saveBtn;
+		private StyledStringElement about;
+		private RedirectViewController redirVC;
+		private AboutDevelopersViewController aboutVC;
+		private PurchaseCreditsViewController purchacesVC;
+		
+		public Settings(IntPtr handle) : base(handle)
+		{
+		}
+		
+		public Settings ()
+		{
+		}
+		
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad();
+			
+			// The switch starts from the stored FrogGlobals.RedirecttInternet value, so the form
+			// shows the current setting each time the view loads.
+			useSms = new BooleanElement ("Заменить интернет на Sms", FrogGlobals.RedirecttInternet);
+			
+			Redirect = new StyledStringElement ("Настройки редиректа", () => {
+			});
+			
+			// Order matters here: the reset runs first and the chosen value is written after it.
+			useSms.ValueChanged += (sender, e) => {
+				// ставим класс в стандартны вид
+				FrogGlobals.SetSystemFrogSettings();
+				FrogGlobals.RedirecttInternet = ((BooleanElement)sender).Value;
+			};
+		
+			about = new StyledStringElement ("О разработчиках", () => {
+				if (aboutVC == null)
+					aboutVC = new AboutDevelopersViewController();
+				NavigationController.PushViewController(aboutVC, true);
+			});
+			
+			// создаем кнопку сохранения настроек
+			saveBtn = new UIBarButtonItem(UIBarButtonSystemItem.Save);
+			saveBtn.Clicked += (sender, e) => {
+				
+				NavigationController.PopViewControllerAnimated(true);
+			};
+			
+			
+			// Each key/value pair in currentCountries becomes a section whose radio rows are the
+			// strings in its Value; all these sections share the same caption.
+			var des = new RootElement ("Настройки - II") {
+				from a in FrogGlobals.currentCountries
+				select new Section("Звонок") {
+					from r in a.Value
+					select (Element) new RadioElement (r)
+				},
+				new Section("Интернет") {
+					useSms,
+				},
+				new Section("Разработчики") {
+					about,
+				},
+			};
+			
+			dvc = new DialogViewController (des);
+			
+			// Only the dialog's view is added as a subview; the dvc field keeps the reference to
+			// the controller that owns it.
+			View.AddSubview(dvc.View);
+		}
+
+		/// <summary>
+		/// Uses the same lazily created aboutVC as the about element's action, so both paths push
+		/// one instance.
+		/// </summary>
+		private void HandleAboutBtnTouchUpInside (object sender, EventArgs e)
+		{
+			if (aboutVC == null)
+				aboutVC = new AboutDevelopersViewController();
+			
+			NavigationController.PushViewController(aboutVC, true);
+		}
+
+		/// <summary>
+		/// UISwitch version of the useSms handler, with the same reset-then-store order.
+		/// </summary>
+		private void HandleUseInternetValueChanged (object sender, EventArgs e)
+		{
+			// ставим класс в стандартны вид
+			FrogGlobals.SetSystemFrogSettings();
+			FrogGlobals.RedirecttInternet = ((UISwitch)sender).On;
+		}
+		
+		private void RedirectSettings()
+		{		
+			NavigationController.PushViewController(redirVC, true);	
+		}
+		
+		/// <summary>
+		/// Each balance product becomes a nested page with a phone-number buy option and, when
+		/// FrogGlobals.Token is non-empty, an account buy option; both call
+		/// AppDelegate.PurchaseProduct for that product without a loading overlay.
+		/// </summary>
+		private void MakeInAppPurchases(object sender, EventArgs e)
+		{						
+			
+			TwDialogViewController shopDia = new TwDialogViewController(UITableViewStyle.Grouped, null);
+			shopDia.Autorotate = true;
+			RootElement root = new RootElement("Магазин");
+			root.Add(new Section());
+			foreach (var item in Settings.CurrentPurchases)
+			{
+				if (item.ItemID == PurchasableItem.BalanceID)
+				{
+					foreach (var subitem in item.Products)
+					{
+						RootElement actionsRoot = new RootElement(subitem.ItemName);
+						Section actionsSection = new Section();
+						StyledStringElement buyWithPhone = new StyledStringElement("Купить с номера телефона", () => AppDelegate.PurchaseProduct(subitem));
+						StyledStringElement buyWithToken = null;
+						if (!String.IsNullOrEmpty (FrogGlobals.Token)) 
+						{
+							buyWithToken = new StyledStringElement("Купить с учетной записи", () => AppDelegate.PurchaseProduct(subitem));
+						}
+						actionsSection.Add (buyWithPhone);
+						if (!String.IsNullOrEmpty (FrogGlobals.Token))
+							actionsSection.Add (buyWithToken);
+						actionsRoot.Add (actionsSection);
+						root[0].Add(actionsRoot);
+					}
+
+				}
+			}
+			
+			shopDia.Root = root;
+			UIViewController expander = new UIViewController();			
+			var nav4 = new UINavigationController(expander);
+			shopDia.NavigationItem.SetRightBarButtonItem( new UIBarButtonItem(UIBarButtonSystemItem.Cancel, (obj, ev) => {
+				nav4.DismissModalViewControllerAnimated(true);
+			}), false);
+			((UINavigationController)NavigationController).PushViewController(shopDia, false);
+			NavigationController.PresentModalViewController(nav4, false);
+		}
+		
+		public override void ViewWillAppear(bool animated)
+		{
+			base.ViewWillAppear(animated);
+		}
+	}
+}
