@@ -106,6 +106,34 @@ namespace CalreVik
 		private Dictionary<int, List<ContactItem>> sectionElements;       // ibformation about what persons are in a particular section
         public event PersonSelectedHandler PersonSelected;
 
+        public override int NumberOfSections(UITableView tableView)
+        {
+            return sectionList == null ? 0 : sectionList.Length;
+        }
+
+        public override int RowsInSection(UITableView tableview, int section)
+        {
+            return sectionElements[section].Count;
+        }
+
+        public override string TitleForHeader(UITableView tableView, int section)
+        {
+            return sectionList[section];
+        }
+
+        public override string[] SectionIndexTitles(UITableView tableView)
+        {
+            return sectionList;
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            ContactItem person = sectionElements[indexPath.Section][indexPath.Row];
+            var cell = new UITableViewCell(UITableViewCellStyle.Default, "contact");
+            cell.TextLabel.Text = person.firstName + " " + person.lastName;
+            return cell;
+        }
+
         public override void RowSelected(MonoTouch.UIKit.UITableView tableView, MonoTouch.Foundation.NSIndexPath indexPath)
         {
             ContactItem person = sectionElements[indexPath.Section][indexPath.Row];
@@ -148,6 +176,19 @@ internal class MySearchResultsSource : UITableViewSource
     public event PersonSelectedHandler PersonSelected;
     public List<ContactItem> filteredJournal;
     private PhoneChooser phoneChooser;
+
+    public override int RowsInSection(UITableView tableview, int section)
+    {
+        return filteredJournal == null ? 0 : filteredJournal.Count;
+    }
+
+    public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+    {
+        ContactItem person = filteredJournal[indexPath.Row];
+        var cell = new UITableViewCell(UITableViewCellStyle.Default, "found");
+        cell.TextLabel.Text = person.firstName + " " + person.lastName;
+        return cell;
+    }
 
     /// <summary>
     /// Same number choice as the address-book source, but the list is flat, so only the row index

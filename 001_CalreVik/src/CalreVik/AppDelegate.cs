@@ -65,7 +65,7 @@ namespace CalreVik
 		}
 		
 		/// <summary>
-		/// Forwards the product's ItemID to the purchase manager; with showLoading true it first
+		/// Forwards the product's PurchasableItemId to the purchase manager; with showLoading true it first
 		/// subscribes a handler that hides the loading overlay when the manager raises
 		/// ItemFinished.
 		/// </summary>
@@ -77,11 +77,11 @@ namespace CalreVik
 					AppDelegate.HideLoading();
 				};	
 			}
-			purchaseManager.PurchaseProduct(item.ItemID);
+			purchaseManager.PurchaseProduct(item.PurchasableItemId);
 		}
 		
 		/// <summary>
-		/// Builds the shop only from products nested under items whose ItemID equals
+		/// Builds the shop only from products nested under items whose PurchasableItemId equals
 		/// PurchasableItem.BalanceID; other items are skipped. The builder runs at once when
 		/// Settings.Purchase returns true, and the same builder is also passed to that call as a
 		/// callback.
@@ -97,7 +97,7 @@ namespace CalreVik
 				root.Add(new Section());
 				foreach (var item in Settings.CurrentPurchases)
 				{
-					if (item.ItemID == PurchasableItem.BalanceID)
+					if (item.PurchasableItemId == PurchasableItem.BalanceID)
 					{
 						foreach (var subitem in item.Products)
 						{

@@ -5,13 +5,17 @@
 
 namespace CalreVik
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Net;
+    using System.Threading;
     using MonoTouch.Foundation;
     using MonoTouch.UIKit;
 
     /*
      *Main class for work with site using http-request
      */
-    public static class HttpRequestSender
+    public class HttpRequestSender
     {
 
         /// <summary>
@@ -60,7 +64,54 @@ namespace CalreVik
         /// </summary>
         static HttpRequestSender()
         {
-            
+            setupRedirectComplited = RegistrationAndSaveResponse;
+            silentSetupRedirect = SilentRedirectCompletion;
+            setupSidCompleted = GetCompletion;
+            recieveBalanceCompletion = SetBalance;
+            errorHandler = ErrorHandler;
+            makeCallCompletepHandler = ResponseComplete;
+            purchasesRecievedHandler = PurchasesCompletion;
+            givePurchaseCompletionHandler = ProvidePurchasedContentHandler;
+        }
+
+        // the service's answer to the last request, read by the completion handlers
+        private static string response;
+        private static readonly NSObject mainThread = new NSObject();
+
+        // the service's address: CALREVIK_SERVER, this machine by default
+        private static string Server
+        {
+            get { return Environment.GetEnvironmentVariable("CALREVIK_SERVER") ?? "http://localhost:5080/"; }
+        }
+
+        /*
+         * Sends the request in another thread; the answer is handed to the main thread
+         */
+        private static void Send(string query, NSAction completion)
+        {
+            ThreadPool.QueueUserWorkItem(state => {
+                try
+                {
+                    string answer;
+                    using (var client = new WebClient())
+                        answer = client.DownloadString(Server.TrimEnd('/') + "/" + query);
+                    lock (sync)
+                        response = answer.Trim();
+                    mainThread.InvokeOnMainThread(completion);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("Request " + query + " failed: " + ex.Message);
+                    lock (sync)
+                        response = query;
+                    mainThread.InvokeOnMainThread(errorHandler);
+                }
+            });
+        }
+
+        private static string Arg(string value)
+        {
+            return Uri.EscapeDataString(value ?? "");
         }
 
         //handlers needed to work
@@ -71,10 +122,12 @@ namespace CalreVik
                 // through a delegate field of the same type, such as recieveBalance.
                 add
                 {
+                    recieveBalance += value;
                 }
 
                 remove
                 {
+                    recieveBalance -= value;
                 }
             }
 
@@ -87,10 +140,12 @@ namespace CalreVik
             {
                 add
                 {
+                    countryChanged += value;
                 }
 
                 remove
                 {
+                    countryChanged -= value;
                 }
             }
 
@@ -99,10 +154,12 @@ namespace CalreVik
             {
                 add
                 {
+                    calledHandler += value;
                 }
 
                 remove
                 {
+                    calledHandler -= value;
                 }
             }
 
@@ -111,22 +168,26 @@ namespace CalreVik
             {
                 add
                 {
+                    recivedPurchases += value;
                 }
 
                 remove
                 {
+                    recivedPurchases -= value;
                 }
             }
 
 
-        public static event RecivedSIDHandler RecivedSID
+        public event RecivedSIDHandler RecivedSID
             {
                 add
                 {
+                    recivedSIDHandler += value;
                 }
 
                 remove
                 {
+                    recivedSIDHandler -= value;
                 }
             }
 
@@ -135,10 +196,12 @@ namespace CalreVik
             {
                 add
                 {
+                    setupedRedirectHandler += value;
                 }
 
                 remove
                 {
+                    setupedRedirectHandler -= value;
                 }
             }
 
@@ -147,10 +210,12 @@ namespace CalreVik
             {
                 add
                 {
+                    productPurchasedHandler += value;
                 }
 
                 remove
                 {
+                    productPurchasedHandler -= value;
                 }
             }
         
@@ -160,6 +225,8 @@ namespace CalreVik
          */
         public static void RegisterPerson(ContactItem item, string number)
         {
+            CurrentPerson = item;
+            currentPersonNumber = number;
         }
 
         /*
@@ -167,6 +234,7 @@ namespace CalreVik
          */
         public static void SetRedirect(string login, string password, string forwardPhone)
         {
+            Send("redirect?login=" + Arg(login) + "&password=" + Arg(password) + "&forward=" + Arg(forwardPhone), setupRedirectComplited);
         }
 
 
@@ -175,14 +243,24 @@ namespace CalreVik
          */
         public static void ProvidePurchase(bool silent = true)
         {
+            Send("provide?login=" + Arg(UserSettings.Login) + "&product=" + Arg(UserSettings.TemporaryId) + "&receipt=" + Arg(UserSettings.TemporaryReceipment), givePurchaseCompletionHandler);
+        }
+
+        /*
+         * Ask the service for the products it sells
+         */
+        public static void GetPurchases()
+        {
+            Send("purchases", purchasesRecievedHandler);
         }
 
 
         /*
          * Authenticate user and save is password and login and get current balance
          */
-        public static void GetSID(string Sid)
+        public void GetSID(string Sid = null)
         {
+            Send("sid?device=" + Arg(Sid ?? UIDevice.CurrentDevice.UniqueIdentifier), setupSidCompleted);
         }
 
 
@@ -191,6 +269,7 @@ namespace CalreVik
          */
         public static void Call(string toNumber, string login, string password)
         {
+            Send("call?to=" + Arg(toNumber) + "&login=" + Arg(login) + "&password=" + Arg(password), makeCallCompletepHandler);
         }
 
 
@@ -201,34 +280,83 @@ namespace CalreVik
         /// </summary>
         private static void RegistrationAndSaveResponse()
         {
+            if (setupedRedirectHandler != null)
+                setupedRedirectHandler();
         }
 
         private static void ErrorHandler()
         {
+            if (response.StartsWith("provide") && Settings.BalansProvideFailed != null)
+                Settings.BalansProvideFailed();
+            UIAlertView alert = new UIAlertView();
+            alert.Title = "Ошибка";
+            alert.Message = "Нет соединения с сервером";
+            alert.AddButton("OK");
+            alert.Show();
         }
 
         private static void GetCompletion()
         {
+            if (recivedSIDHandler != null)
+                recivedSIDHandler(response);
         }
 
+        // answers "ok BALANCE"; keeps the balance and tells who listens
         private static void SetBalance()
         {
+            string[] parts = response.Split(' ');
+            UserSettings.CurrentBalance = parts[parts.Length - 1];
+            UserSettings.Save();
+            if (recieveBalance != null)
+                recieveBalance(UserSettings.CurrentBalance);
         }
 
+        // answers "ok BALANCE" when the call is placed, "nomoney BALANCE" when the balance is too low
         private static void ResponseComplete()
         {
+            SetBalance();
+            if (response.StartsWith("nomoney"))
+            {
+                AppDelegate.ShowNotEnoughMoney();
+                return;
+            }
+            if (calledHandler != null)
+                calledHandler();
         }
 
         private static void ProvidePurchasedContentHandler()
         {
+            SetBalance();
+            UserSettings.ContentNotProvided = false;
+            UserSettings.Save();
+            if (productPurchasedHandler != null)
+                productPurchasedHandler();
+            if (Settings.BalansProvideSuccessed != null)
+                Settings.BalansProvideSuccessed(true);
         }
 
         private static void SilentRedirectCompletion()
         {
         }
 
+        // answers a line "ID;NAME;PRICE" for each balance product
         private static void PurchasesCompletion()
         {
+            var balance = new PurchasableItem();
+            balance.PurchasableItemId = PurchasableItem.BalanceID;
+            foreach (string line in response.Split('\n'))
+            {
+                string[] parts = line.Trim().Split(';');
+                if (parts.Length < 3)
+                    continue;
+                var product = new PurchasableItem();
+                product.PurchasableItemId = parts[0];
+                product.ItemName = parts[1];
+                product.Value = parts[2];
+                balance.Products.Add(product);
+            }
+            if (recivedPurchases != null)
+                recivedPurchases(new List<PurchasableItem> { balance });
         }
       
     }

@@ -18,5 +18,13 @@ namespace CalreVik
         public HttpWebRequestClientCertificateTest()
         {
         }
+
+        /// <summary>
+        /// Accepts the certificate only when the runtime found no problem with it.
+        /// </summary>
+        public bool CheckValidationResult(ServicePoint srvPoint, X509Certificate certificate, WebRequest request, int certificateProblem)
+        {
+            return certificateProblem == 0;
+        }
     }
 }

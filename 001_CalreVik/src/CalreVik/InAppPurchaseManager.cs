@@ -9,6 +9,7 @@
  */
 namespace CalreVik
 {
+    using System;
     using MonoTouch.Foundation;
     using MonoTouch.StoreKit;
     using MonoTouch.UIKit;
@@ -92,6 +93,8 @@ namespace CalreVik
 		/// </summary>
 		public InAppPurchaseManager()
 		{
+			theObserver = new MySKPaymentObserver(this);
+			SKPaymentQueue.DefaultQueue.AddTransactionObserver(theObserver);
         }
 
 		#endregion
@@ -107,12 +110,19 @@ namespace CalreVik
 			// purchaseSuccesfull field of the same type.
 			add
                 {
+                    purchaseSuccesfull += value;
                 }
 
             remove
                 {
+                    purchaseSuccesfull -= value;
                 }
         }
+
+		/// <summary>
+		/// Occurs when a purchase ends, with the product id and whether it was paid.
+		/// </summary>
+		public event Action<string, bool> ItemFinished;
 
 
 		#endregion
@@ -123,6 +133,9 @@ namespace CalreVik
 		/// </summary>
 		public void requestProductData()
 		{
+			productsRequest = new SKProductsRequest(new NSSet(OneCreditProductId, TwoCreditsProductId, ThreeCreditsProductId, FourthCreditsProductId, FiveCreditsProductId));
+			productsRequest.Delegate = this;
+			productsRequest.Start();
 		}
 
 
@@ -133,6 +146,7 @@ namespace CalreVik
         /// <param name="response">Response.</param>
         public override void ReceivedResponse(SKProductsRequest request, SKProductsResponse response)
 		{
+			NSNotificationCenter.DefaultCenter.PostNotificationName(InAppPurchaseManagerProductsFetchedNotification, this);
 		}
 
 		/// <summary>
@@ -140,6 +154,7 @@ namespace CalreVik
 		/// </summary>
 		public void LoadStore()
 		{
+			requestProductData();
 		}
 
 		/// <summary>
@@ -147,8 +162,11 @@ namespace CalreVik
 		/// </summary>
 		/// <param name="purchase">Purchase we want to buy.</param>
 		/// <param name="showLoading">If set to <c>true</c> show loading.</param>
-		public void PurchaseItem(PurchasableItem purchase, bool showLoading = false)
+		public void PurchaseProduct(string productId, bool showLoading = false)
 		{
+			myPurchase = new PurchasableItem();
+			myPurchase.PurchasableItemId = productId;
+			SKPaymentQueue.DefaultQueue.AddPayment(SKPayment.PaymentWithProduct(productId));
 		}
 
 		/// <summary>
@@ -157,6 +175,11 @@ namespace CalreVik
 		/// <param name="transaction">Transaction.</param>
 		public void recordTransaction(SKPaymentTransaction transaction)
 		{
+			UserSettings.TemporaryId = transaction.Payment.ProductIdentifier;
+			UserSettings.TemporaryReceipment = transaction.TransactionIdentifier;
+			UserSettings.TemporaryAmount = transaction.Payment.Quantity.ToString();
+			UserSettings.ContentNotProvided = true;
+			UserSettings.Save();
 		}
 
 		/// <summary>
@@ -165,6 +188,7 @@ namespace CalreVik
 		/// <param name="transaction">Transaction.</param>
 		public void provideContent(SKPaymentTransaction transaction)
 		{
+			HttpRequestSender.ProvidePurchase(false);
 		}
 
 		/// <summary>
@@ -174,6 +198,12 @@ namespace CalreVik
 		/// <param name="wasSuccessful">If set to <c>true</c> was successful.</param>
 		public void finishTransaction(SKPaymentTransaction transaction, bool wasSuccessful)
 		{
+			SKPaymentQueue.DefaultQueue.FinishTransaction(transaction);
+			NSNotificationCenter.DefaultCenter.PostNotificationName(wasSuccessful ? InAppPurchaseManagerTransactionSucceededNotification : InAppPurchaseManagerTransactionFailedNotification, this);
+			if (wasSuccessful && purchaseSuccesfull != null)
+				purchaseSuccesfull();
+			if (ItemFinished != null)
+				ItemFinished(transaction.Payment.ProductIdentifier, wasSuccessful);
 		}
 
 		/// <summary>
@@ -182,6 +212,9 @@ namespace CalreVik
 		/// <param name="transaction">Transaction.</param>
 		public void completeTransaction(SKPaymentTransaction transaction)
 		{
+			recordTransaction(transaction);
+			provideContent(transaction);
+			finishTransaction(transaction, true);
 		}
 
 
@@ -191,6 +224,9 @@ namespace CalreVik
 		/// <param name="transaction">Transaction.</param>
 		public void restoreTransaction(SKPaymentTransaction transaction)
 		{
+			recordTransaction(transaction.OriginalTransaction ?? transaction);
+			provideContent(transaction);
+			finishTransaction(transaction, true);
 		}
 
 
@@ -200,6 +236,9 @@ namespace CalreVik
 		/// <param name="transaction">Transaction.</param>
 		public void failedTransaction(SKPaymentTransaction transaction)
 		{
+			finishTransaction(transaction, false);
+			if (Settings.BalansProvideFailed != null)
+				Settings.BalansProvideFailed();
 		}
         #endregion
 
@@ -215,7 +254,7 @@ namespace CalreVik
 			/// hold it.
 			/// </summary>
 			public MySKPaymentObserver(InAppPurchaseManager manager)			{
-				
+				theManager = manager;
             }
 
 
@@ -226,6 +265,21 @@ namespace CalreVik
 			/// </summary>
 			public override void UpdatedTransactions(SKPaymentQueue queue, SKPaymentTransaction[] transactions)
 			{
+				foreach (SKPaymentTransaction transaction in transactions)
+				{
+					switch (transaction.TransactionState)
+					{
+					case SKPaymentTransactionState.Purchased:
+						theManager.completeTransaction(transaction);
+						break;
+					case SKPaymentTransactionState.Failed:
+						theManager.failedTransaction(transaction);
+						break;
+					case SKPaymentTransactionState.Restored:
+						theManager.restoreTransaction(transaction);
+						break;
+					}
+				}
 			}
 		}
 	}

@@ -46,7 +46,7 @@ namespace CalreVik
 			
 			// если номер важный мы его ищем в бд
 			
-			tempPerson = tempJournal.FirstOrDefault(n => n.PhoneNumber == FrogGlobals.lastCalledNum);
+			tempPerson = tempJournal.FirstOrDefault(n => n.LastCalledPhone == FrogGlobals.lastCalledNum);
 			// The matching entry is removed and added back at the end, so the last-called number
 			// is always the final row. With a match among the five the list keeps 5 rows; without
 			// one it grows to 6.
@@ -95,6 +95,34 @@ namespace CalreVik
 
         public event PersonSelectedHandler PersonFromJournalSelected;
 
+		public override int RowsInSection(UITableView tableview, int section)
+		{
+			return tempJournal == null ? 0 : tempJournal.Count;
+		}
+
+		// Each row is a CustomJournalCell loaded from its nib: the contact's name and number, or
+		// the number alone when the call had no contact, and the time of the call.
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			JournalPersons person = tempJournal[indexPath.Row];
+			var journalCell = new CustomJournalCell();
+			var cell = (UITableViewCell)journalCell.View;
+			if (person.ContactItem != null)
+			{
+				journalCell.ContactName = person.ContactItem.firstName + " " + person.ContactItem.lastName;
+				journalCell.ContactPhoneNumber = person.LastCalledPhone;
+				journalCell.PhoneWithoutContact = "";
+			}
+			else
+			{
+				journalCell.ContactName = "";
+				journalCell.ContactPhoneNumber = "";
+				journalCell.PhoneWithoutContact = person.LastCalledPhone;
+			}
+			journalCell.LastTalkTime = person.LastCallTime.ToString("dd.MM HH:mm");
+			return cell;
+		}
+
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
 			tableView.ScrollToRow(indexPath, UITableViewScrollPosition.Top,  true);
@@ -104,8 +132,8 @@ namespace CalreVik
 			string phoneNumber;
 			// A row for the last called number dials that number directly, even when it has no
 			// contact.
-			if (tempPerson.PhoneNumber == FrogGlobals.lastCalledNum)
-				phoneNumber = tempPerson.PhoneNumber;
+			if (tempPerson.LastCalledPhone == FrogGlobals.lastCalledNum)
+				phoneNumber = tempPerson.LastCalledPhone;
 			else if (person.phoneNumbers.Length < 2)
 			{
 				phoneNumber = person.phoneNumbers[0];

@@ -16,6 +16,11 @@ namespace CalreVik
         {
         }
 
+        public LoadingView(string title)
+        {
+            Title = title;
+        }
+
         /*
          * Show view after changing view.
          * If you want show loading in sync operation you need to use
@@ -23,7 +28,20 @@ namespace CalreVik
          */
         public void Show(string title, bool transactions = false)
         {
-        
+            Title = title;
+            if (_activityView == null)
+            {
+                _activityView = new UIActivityIndicatorView(UIActivityIndicatorViewStyle.WhiteLarge);
+                AddSubview(_activityView);
+            }
+            _activityView.StartAnimating();
+            Show();
+        }
+
+        // Shows the overlay with its title while the work runs.
+        public void SetStopWatch()
+        {
+            Show(Title);
         }
 
         /*
@@ -31,7 +49,9 @@ namespace CalreVik
          */
         public void Hide()
         {
-                
+            if (_activityView != null)
+                _activityView.StopAnimating();
+            DismissWithClickedButtonIndex(0, true);
         }
     }
 }

@@ -31,16 +31,32 @@ namespace CalreVik
 			{
 				add
 				{
+					phoneSelected += value;
 				}
 
 				remove
 				{
+					phoneSelected -= value;
 				}
 			}
         
 
-        public void Show(ContactItem person, string[] number)
+        /// <summary>
+        /// Offers the numbers as an action sheet; the touched one is handed to selected.
+        /// </summary>
+        public void Show(string[] number, System.Action<string> selected)
         {
+            var sheet = new UIActionSheet("Выберите номер");
+            foreach (var n in number)
+                sheet.AddButton(n);
+            sheet.CancelButtonIndex = sheet.AddButton("Отмена");
+            sheet.Clicked += (sender, e) => {
+                if (e.ButtonIndex == sheet.CancelButtonIndex)
+                    return;
+                numb = number[e.ButtonIndex];
+                selected(numb);
+            };
+            sheet.ShowInView(UIApplication.SharedApplication.KeyWindow);
         }
     }
 }

@@ -12,32 +12,47 @@ namespace CalreVik
         private string amount;
         private string value;
 
+        /// <summary>
+        /// The id of the item whose Products are the balance top-ups the shop lists.
+        /// </summary>
+        public const string BalanceID = "balance";
+
         public PurchasableItem()
         {
+            Products = new System.Collections.Generic.List<PurchasableItem>();
         }
 
         public string PurchasableItemId
             {
+                get { return purchasableItemId; }
                 set
                 {
+                    purchasableItemId = value;
                 }
             }
 
 
-        public string Title
+        public string ItemName
             {
+                get { return title; }
                 set
                 {
+                    title = value;
                 }
             }
 
 
         public string Description
             {
+                get { return description; }
                 set
                 {
+                    description = value;
                 }
             }
+
+
+        public System.Collections.Generic.List<PurchasableItem> Products { get; set; }
 
 
         /// <summary>
@@ -46,16 +61,20 @@ namespace CalreVik
         /// </summary>
         public string Amount
             {
+                get { return amount; }
                 set
                 {
+                    amount = value;
                 }
             }
 
 
         public string Value
             {
+                get { return this.value; }
                 set
                 {
+                    this.value = value;
                 }
             }
         }

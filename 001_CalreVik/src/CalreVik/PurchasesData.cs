@@ -18,7 +18,20 @@ namespace CalreVik
 
         public PurchasesData(List<PurchasableItem> items)
         {
-            
+            purchases = items;
+        }
+
+        public override int RowsInSection(UITableView tableview, int section)
+        {
+            return purchases.Count;
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = new UITableViewCell(UITableViewCellStyle.Value1, "purchase");
+            cell.TextLabel.Text = purchases[indexPath.Row].ItemName;
+            cell.DetailTextLabel.Text = purchases[indexPath.Row].Value;
+            return cell;
         }
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)

@@ -129,7 +129,7 @@ namespace CalreVik
 			root.Add(new Section());
 			foreach (var item in Settings.CurrentPurchases)
 			{
-				if (item.ItemID == PurchasableItem.BalanceID)
+				if (item.PurchasableItemId == PurchasableItem.BalanceID)
 				{
 					foreach (var subitem in item.Products)
 					{
@@ -164,6 +164,53 @@ namespace CalreVik
 		public override void ViewWillAppear(bool animated)
 		{
 			base.ViewWillAppear(animated);
+		}
+		
+		// Places a call: AdressBookViewController subscribes its CallPerson, the screens raise it.
+		public static PersonSelectedHandler Call;
+		
+		public static bool isInPhoneCall;
+		
+		public static bool isInPurchaseProcess;
+		
+		// The purchase handlers that AppDelegate sets; each clears itself once called.
+		public static Action<bool> BalansProvideSuccessed;
+		public static Action BalansProvideFailed;
+		
+		// The products the service offers, loaded by Purchase.
+		public static System.Collections.Generic.List<PurchasableItem> CurrentPurchases = new System.Collections.Generic.List<PurchasableItem>();
+		
+		// Whether the user was already asked to rate the app.
+		public static bool WasAsked
+		{
+			get { return UserSettings.Reviewed; }
+			set { UserSettings.Reviewed = value; UserSettings.Save(); }
+		}
+		
+		// The country chosen for calls, kept between runs.
+		public static string currentCountry
+		{
+			get { return NSUserDefaults.StandardUserDefaults.StringForKey("currentCountry"); }
+			set { NSUserDefaults.StandardUserDefaults.SetString(value, "currentCountry"); }
+		}
+		
+		/// <summary>
+		/// True when the products are already loaded; otherwise asks the service for them and runs
+		/// loaded once they arrive.
+		/// </summary>
+		public static bool Purchase(int kind, Action loaded)
+		{
+			if (CurrentPurchases.Count > 0)
+				return true;
+			RecivedPurchasesHandler received = null;
+			received = (items) => {
+				HttpRequestSender.RecivedPurchases -= received;
+				CurrentPurchases = items;
+				loaded();
+			};
+			HttpRequestSender.RecivedPurchases += received;
+			HttpRequestSender.GetPurchases();
+			return false;
 		}
 	}
 }

@@ -106,8 +106,10 @@ namespace CalreVik
         //flag for check purchase for complition
         public static bool ContentNotProvided
             {
+                get { return Instance.contentNotProvided; }
                 set
                 {
+                    Instance.contentNotProvided = value;
                 }
             }
 
@@ -115,8 +117,10 @@ namespace CalreVik
         //save curernt receipment while redirect make in app store
         public static string TemporaryReceipment
             {
+                get { return Instance.temporaryReceipment; }
                 set
                 {
+                    Instance.temporaryReceipment = value;
                 }
             }
 
@@ -124,8 +128,10 @@ namespace CalreVik
         //save curernt amount while redirect make in app store
         public static string TemporaryAmount
             {
+                get { return Instance.temporaryAmount; }
                 set
                 {
+                    Instance.temporaryAmount = value;
                 }
             }
 
@@ -133,8 +139,10 @@ namespace CalreVik
         //save curernt receipment while redirect make in app store
         public static string TemporaryId
             {
+                get { return Instance.temporaryId; }
                 set
                 {
+                    Instance.temporaryId = value;
                 }
             }
 
@@ -142,8 +150,10 @@ namespace CalreVik
         //set caller ontext number
         public static string CurrentNumber
             {
+                get { return Instance.currentNumber; }
                 set
                 {
+                    Instance.currentNumber = value;
                 }
             }
 
@@ -151,8 +161,10 @@ namespace CalreVik
         //set current balance
         public static string CurrentBalance
             {
+                get { return Instance.currentBalance; }
                 set
                 {
+                    Instance.currentBalance = value;
                 }
             }
 
@@ -160,76 +172,131 @@ namespace CalreVik
         //set nmber or starts
         public static int NumberOfStarts
             {
+                get { return Instance.numberOfStarts; }
                 set
                 {
+                    Instance.numberOfStarts = value;
                 }
             }
 
 
         public static string SID
             {
+                get { return Instance.Sid; }
                 set
                 {
+                    Instance.Sid = value;
                 }
             }
 
 
         public static string RedirectNumber
             {
+                get { return Instance.redirectNumber; }
                 set
                 {
+                    Instance.redirectNumber = value;
                 }
             }
 
 
         public static string Login
             {
+                get { return Instance.login; }
                 set
                 {
+                    Instance.login = value;
                 }
             }
 
 
         public static string Password
             {
+                get { return Instance.password; }
                 set
                 {
+                    Instance.password = value;
                 }
             }
 
 
         public static bool UseOnlySms
             {
+                get { return Instance.useOnlySms; }
                 set
                 {
+                    Instance.useOnlySms = value;
                 }
             }
 
 
         public static bool Activated
             {
+                get { return Instance.activated; }
                 set
                 {
+                    Instance.activated = value;
                 }
             }
 
 
         public static bool Reviewed
             {
+                get { return Instance.reviewed; }
                 set
                 {
+                    Instance.reviewed = value;
                 }
             }
+
+        /// <summary>
+        /// The settings in use: loaded from NSUserDefaults on first use.
+        /// </summary>
+        private static UserSettings Instance
+        {
+            get
+            {
+                lock (sync)
+                {
+                    if (instance == null)
+                        Load();
+                    return instance;
+                }
+            }
+        }
 
         //save setting method
         public static void Save()
         {
+            lock (sync)
+            {
+                using (var stream = new System.IO.MemoryStream())
+                {
+                    new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(UserSettings)).WriteObject(stream, Instance);
+                    MonoTouch.Foundation.NSUserDefaults.StandardUserDefaults.SetString(System.Text.Encoding.UTF8.GetString(stream.ToArray()), UserSettingsKey);
+                    MonoTouch.Foundation.NSUserDefaults.StandardUserDefaults.Synchronize();
+                }
+            }
         }
 
 
         //load setting method
         public static void Load()
         {
+            lock (sync)
+            {
+                string json = MonoTouch.Foundation.NSUserDefaults.StandardUserDefaults.StringForKey(UserSettingsKey);
+                instance = null;
+                if (!string.IsNullOrEmpty(json))
+                {
+                    using (var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(json)))
+                    {
+                        instance = (UserSettings)new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(UserSettings)).ReadObject(stream);
+                    }
+                }
+                if (instance == null)
+                    instance = new UserSettings();
+            }
         }
     }
 }

@@ -15,5 +15,15 @@ namespace Calvalin.Common
         public IosDeviceInfo()
 		{
 		}
+
+		public string OsVersion
+		{
+			get { return UIDevice.CurrentDevice.SystemVersion; }
+		}
+
+		public string Model
+		{
+			get { return UIDevice.CurrentDevice.Model; }
+		}
     }
 }

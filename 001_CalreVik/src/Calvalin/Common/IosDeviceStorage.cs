@@ -21,6 +21,16 @@ namespace Calvalin.Common
         /// <param name="value">message to save</param>
 		public void Save(string value, string key)
 		{
+			NSUserDefaults.StandardUserDefaults.SetString(value, key);
+			NSUserDefaults.StandardUserDefaults.Synchronize();
+		}
+
+		/// <summary>
+		/// Load from the defaults storage; null when nothing is saved under the key.
+		/// </summary>
+		public string Load(string key)
+		{
+			return NSUserDefaults.StandardUserDefaults.StringForKey(key);
 		}
     }
 }

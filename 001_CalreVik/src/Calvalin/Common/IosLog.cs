@@ -21,6 +21,7 @@ namespace Calvalin.Common
 		/// <param name="message">message to log</param>
   		public void Debug(string message)
 		{
+			System.Console.WriteLine(message);
 		}
     }
 }
