@@ -118,6 +118,7 @@ namespace MonoTouch.UIKit
 			if (rect != null)
 				v.Frame = new System.Drawing.RectangleF ((float)rect.Attribute ("x"), (float)rect.Attribute ("y"), (float)rect.Attribute ("width"), (float)rect.Attribute ("height"));
 			v.Hidden = (string)e.Attribute ("hidden") == "YES";
+			v.UserInteractionEnabled = (string)e.Attribute ("userInteractionEnabled") != "NO";
 			string text = (string)e.Attribute ("text");
 			if (v is UILabel) ((UILabel)v).Text = text;
 			if (v is UITextField) { ((UITextField)v).Text = text ?? ""; ((UITextField)v).Placeholder = (string)e.Attribute ("placeholder"); }

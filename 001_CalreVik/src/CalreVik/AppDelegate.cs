@@ -14,6 +14,7 @@ using MonoTouch.Foundation;
 using MonoTouch.UIKit;
 using MonoTouch.Dialog;
 using MonoTouch.Twitter;
+using Calvalin.Common;
 
 namespace CalreVik
 {
@@ -45,6 +46,32 @@ namespace CalreVik
 		{
 		}
 		
+		// The window with a tab bar: dial pad, contacts, journal, settings and activation, each in
+		// its own navigation controller.
+		public override bool FinishedLaunching (UIApplication app, NSDictionary options)
+		{
+			ErrorHandler.Init ("CalreVik", "1.0", new IosDeviceInfo (), new IosLog (), new IosDeviceStorage (),
+				Environment.GetEnvironmentVariable ("CALREVIK_SERVER") ?? "http://localhost:5080/");
+			purchaseManager = new InAppPurchaseManager ();
+			
+			window = new UIWindow (UIScreen.MainScreen.Bounds);
+			tab = new UITabBarController ();
+			adressBookVC = new AdressBookViewController ();
+			smsActivationVC = new SmsActivationController (tab);
+			smsNavController = new UINavigationController (smsActivationVC);
+			tab.ViewControllers = new UIViewController[] {
+				new UINavigationController (new DialPadViewController ()),
+				new UINavigationController (adressBookVC),
+				new UINavigationController (new JournalViewController ()),
+				new UINavigationController (new Settings ()),
+				smsNavController,
+			};
+			
+			window.RootViewController = tab;
+			window.MakeKeyAndVisible ();
+			return true;
+		}
+		
 		public override void OnResignActivation (UIApplication application)
 		{
 			// Invoked when the application is about to move from active to inactive state.
@@ -55,6 +82,7 @@ namespace CalreVik
 
 		public override void WillEnterForeground (UIApplication application)
 		{			
+			adressBookVC.EnteredForeground ();
 
 		}
 

@@ -1,0 +1,43 @@
+using System.Linq;
+using MonoTouch.UIKit;
+
+namespace CalreVik.Tests
+{
+	// The app as the stand-in launches it, once for all tests.
+	static class App
+	{
+		static UITabBarController tab;
+
+		public static UITabBarController Tab
+		{
+			get
+			{
+				if (tab == null)
+				{
+					UIApplication.Launch("AppDelegate");
+					tab = (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+				}
+				return tab;
+			}
+		}
+
+		// Brings tab N to the front and gives its screen's controller.
+		public static T Show<T>(int index) where T : UIViewController
+		{
+			Tab.SelectedIndex = index;
+			return (T)((UINavigationController)Tab.SelectedViewController).TopViewController;
+		}
+
+		public static readonly DeviceConsole Console = new DeviceConsole(null, null);
+
+		// Runs device console commands and gives the screen after the last.
+		public static string Do(params string[] commands)
+		{
+			var t = Tab;
+			foreach (var c in commands)
+				Console.Execute(c);
+			MonoTouch.Foundation.NSRunLoop.Pump(300);
+			return DeviceConsole.Screen();
+		}
+	}
+}
