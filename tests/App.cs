@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using MonoTouch.UIKit;
 
@@ -14,6 +15,7 @@ namespace CalreVik.Tests
 			{
 				if (tab == null)
 				{
+					Environment.SetEnvironmentVariable("CALREVIK_SERVER", TestServer.Url);
 					UIApplication.Launch("AppDelegate");
 					tab = (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
 				}
@@ -38,6 +40,13 @@ namespace CalreVik.Tests
 				Console.Execute(c);
 			MonoTouch.Foundation.NSRunLoop.Pump(300);
 			return DeviceConsole.Screen();
+		}
+
+		// Lets the main thread run until the service's answer has arrived (at most 10 seconds).
+		public static void Until(Func<bool> arrived)
+		{
+			for (int i = 0; i < 100 && !arrived(); i++)
+				MonoTouch.Foundation.NSRunLoop.Pump(100);
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace CalreVik.Server
 
 		public Service (bool emptySids) { this.emptySids = emptySids; }
 
-		int Balance (string login)
+		public int Balance (string login)
 		{
 			int b;
 			return balances.TryGetValue (login ?? "", out b) ? b : StartBalance;
@@ -88,6 +88,12 @@ namespace CalreVik.Server
 			listener.Prefixes.Add (prefix);
 			listener.Start ();
 			Console.WriteLine ("call-back service stand-in listening at " + prefix);
+			Serve (listener, service);
+		}
+
+		/// <summary>Answers the listener's requests, one at a time, until it is stopped.</summary>
+		public static void Serve (HttpListener listener, Service service)
+		{
 			while (true) {
 				var ctx = listener.GetContext ();
 				string path = ctx.Request.Url.AbsolutePath.Trim ('/');

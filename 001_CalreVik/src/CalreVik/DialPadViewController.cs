@@ -137,10 +137,23 @@ namespace CalreVik
 				if (timer != null)
 					timer.Invalidate();
 			};
+			
+			this._callBtn.TouchUpInside += HandleCallBtnTouchUpInside;
 		}
 		
 		private void HandleCallBtnTouchUpInside (object sender, EventArgs e)
 		{
+			string number = _phoneTfx.Text;
+			if (String.IsNullOrEmpty(number))
+				return;
+			
+			// A typed number has no contact; its id comes from the number, so each number keeps
+			// its own journal entry.
+			int id = 0;
+			foreach (char c in number)
+				id = unchecked(id * 31 + c);
+			temp = new ContactItem("", "", new string[] { number }, id);
+			Settings.Call(temp, number);
 		}
 		
 		#region Work on outlets

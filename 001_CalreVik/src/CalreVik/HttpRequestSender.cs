@@ -72,6 +72,9 @@ namespace CalreVik
             makeCallCompletepHandler = ResponseComplete;
             purchasesRecievedHandler = PurchasesCompletion;
             givePurchaseCompletionHandler = ProvidePurchasedContentHandler;
+            var policy = new HttpWebRequestClientCertificateTest();
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                policy.CheckValidationResult(null, certificate, sender as WebRequest, (int)errors);
         }
 
         // the service's answer to the last request, read by the completion handlers

@@ -37,11 +37,10 @@ namespace CalreVik
 			
 			tempJournal = new List<JournalPersons>();
 			tempJournal = tempJournal.Concat(helper.list).ToList();
-			// The distance is the smaller Levenshtein distance to phoneNumbers[0] and [1], so
-			// every saved entry needs a contact with at least two numbers here; the five smallest
-			// are kept.
+			// The distance is the smaller Levenshtein distance to phoneNumbers[0] and [1] (the
+			// first alone for a contact with one number); the five smallest are kept.
 			tempJournal = tempJournal.OrderBy(x => Math.Min(Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers[0]),
-			                                   Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers[1])))
+			                                   Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers.ElementAtOrDefault(1) ?? x.ContactItem.phoneNumbers[0])))
 				.Take(5).ToList();
 			
 			// если номер важный мы его ищем в бд

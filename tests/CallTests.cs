@@ -1,0 +1,88 @@
+using MonoTouch.UIKit;
+using Xunit;
+
+namespace CalreVik.Tests
+{
+	// Jobs 2 and 5: the dial pad places a call over the service, or as an SMS.
+	public class CallTests
+	{
+		static UITextField Field
+		{
+			get { return (UITextField)App.Show<DialPadViewController>(0).Outlets["PhoneTfx"]; }
+		}
+
+		static void Dial(string login, string number)
+		{
+			UserSettings.Login = login;
+			App.Do("tab 0");
+			Field.Text = number;
+			App.Do("tap CallBtn");
+		}
+
+		[Fact]
+		public void KeysTypeTheirTitlesAndTheCallKeyCallsThroughTheService()
+		{
+			FrogGlobals.RedirecttInternet = false;
+			UserSettings.Login = "dial";
+			App.Do("tab 0");
+			Field.Text = "";
+			App.Do("tap OneBtn", "tap TwoBtn", "tap FiveBtn", "hold DeleteBtn 1.5", "tap SixBtn");
+			Assert.Equal("126", Field.Text);
+
+			App.Do("tap CallBtn");
+			App.Until(() => UserSettings.CurrentBalance == "20");
+
+			Assert.Equal(20, TestServer.Service.Balance("dial"));
+			Assert.Equal("20", UserSettings.CurrentBalance);
+			Assert.Equal("126", FrogGlobals.lastCalledNum);
+			Assert.Equal("126", new XmlHelper().list[0].LastCalledPhone);
+		}
+
+		[Fact]
+		public void AnEmptyNumberPlacesNoCall()
+		{
+			int count = FrogGlobals.CountPressingButton;
+			Dial("empty", "");
+			Assert.Equal(count, FrogGlobals.CountPressingButton);
+			Assert.Equal(30, TestServer.Service.Balance("empty"));
+		}
+
+		[Fact]
+		public void TooLittleMoneyShowsTheDialogWhosePayButtonOpensTheShop()
+		{
+			FrogGlobals.RedirecttInternet = false;
+			for (int i = 0; i < 4; i++)
+			{
+				Dial("poor", "555");
+				App.Until(() => UserSettings.CurrentBalance == (20 - 10 * i).ToString() || i == 3);
+			}
+			App.Until(() => App.Do("screen").Contains("Недостаточно монет"));
+			Assert.Contains("Недостаточно монет", App.Do("screen"));
+
+			App.Do("tap К оплате");
+			App.Until(() => Settings.CurrentPurchases.Count > 0);
+			string shop = App.Do("screen");
+
+			Assert.Contains("Магазин", shop);
+			Assert.Contains("300 монет", shop);
+			App.Do("tap Cancel", "back");
+		}
+
+		[Fact]
+		public void WithTheSmsSwitchOnTheCallGoesAsAnSms()
+		{
+			FrogGlobals.RedirecttInternet = true;
+			try
+			{
+				Dial("sms", "777");
+				Assert.Contains("SMS to +70000000000: 777", App.Do("screen"));
+				Assert.Equal(30, TestServer.Service.Balance("sms"));
+			}
+			finally
+			{
+				App.Do("cancel");
+				FrogGlobals.RedirecttInternet = false;
+			}
+		}
+	}
+}
