@@ -94,6 +94,7 @@ namespace CalreVik
 				
 				sectionElements[k-1].Add(person);
 			}
+			journal = helper.list;
 		}
 		
 		

@@ -15,6 +15,8 @@ namespace CalreVik
 		private AdressBookData abData;
 		private UITableView _contactsTable;
 		private UISearchBar _searchBar;
+		// The app's page in the store, where it is rated.
+		private const string RateUrl = "itms-apps://itunes.apple.com/app/id000000000";
 		
 		public AdressBookViewController(IntPtr handle) : base(handle)
 		{
@@ -36,6 +38,27 @@ namespace CalreVik
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad ();	
+			
+			abData = new AdressBookData();
+			abData.PersonSelected += (person, phoneNumber) => Settings.Call(person, phoneNumber);
+			_contactsTable.Source = abData;
+			RefreshData();
+			
+			// A search text shows the contacts whose name holds it; an empty one the whole list.
+			_searchBar.TextChanged += (sender, e) => {
+				if (String.IsNullOrEmpty(e.SearchText))
+				{
+					_contactsTable.Source = abData;
+				}
+				else
+				{
+					var results = new MySearchResultsSource();
+					results.filteredJournal = abData.journal.FindAll(c => (c.firstName + " " + c.lastName).IndexOf(e.SearchText, StringComparison.CurrentCultureIgnoreCase) >= 0);
+					results.PersonSelected += (person, phoneNumber) => Settings.Call(person, phoneNumber);
+					_contactsTable.Source = results;
+				}
+				_contactsTable.ReloadData();
+			};
 		}
 
 		private void ShowRateThisDialog()
@@ -47,6 +70,12 @@ namespace CalreVik
 			mealert.AddButton("Напомнить позже");
         	mealert.Message = "Если вам нравится Damn Frog, оцените приложение на Applestore. Это очень поможет в продвижении приложения";
 			Settings.WasAsked = true;
+			mealert.Clicked += (sender, e) => {
+				if (e.ButtonIndex == 0)
+					UIApplication.SharedApplication.OpenUrl(new NSUrl(RateUrl));
+				else if (e.ButtonIndex == 2)
+					Settings.WasAsked = false;
+			};
         	mealert.Show();
 		
 		}
@@ -114,9 +143,9 @@ namespace CalreVik
 		
 		public override void ViewDidAppear (bool animated)
 		{	
-			// The rating prompt appears only when the counter equals exactly 2; ShowRateThisDialog
-			// also sets Settings.WasAsked.
-			if (FrogGlobals.CountPressingButton == 2)
+			// The rating prompt appears only when the counter equals exactly 2 and the user was
+			// not asked yet; ShowRateThisDialog sets Settings.WasAsked.
+			if (FrogGlobals.CountPressingButton == 2 && !Settings.WasAsked)
 			{
 				this.ShowRateThisDialog();
 			}

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace CalreVik.Tests
+{
+	// Job 3: the device's contacts in letter sections, called with a tap.
+	public class ContactsTests
+	{
+		static string ShowContacts()
+		{
+			string file = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "contacts.txt");
+			File.WriteAllLines(file, new[] { "Иван;Петров;111", "Анна;Бельская;222,333" });
+			Environment.SetEnvironmentVariable("CALREVIK_CONTACTS", file);
+			UserSettings.Login = "contacts";
+			FrogGlobals.RedirecttInternet = false;
+			App.Do("tab 1");
+			App.Show<AdressBookViewController>(1).EnteredForeground();
+			return App.Do("type searchBar ");
+		}
+
+		[Fact]
+		public void ContactsShowInLetterSectionsAndATapCallsAOneNumberContact()
+		{
+			string screen = ShowContacts();
+			Assert.Contains("section 0 \"А\"\n    row 0: Анна Бельская\n  section 1 \"И\"\n    row 0: Иван Петров", screen.Replace("\r", ""));
+
+			App.Do("row 1 0");
+			App.Until(() => UserSettings.CurrentBalance == "20");
+
+			Assert.Equal("111", FrogGlobals.lastCalledNum);
+			Assert.Equal(20, TestServer.Service.Balance("contacts"));
+		}
+
+		[Fact]
+		public void AContactWithSeveralNumbersIsCalledOnTheChosenOne()
+		{
+			ShowContacts();
+			UserSettings.Login = "chooser";
+			Assert.Contains("[222 | 333 | Отмена]", App.Do("row 0 0"));
+			App.Do("tap 333");
+			Assert.Equal("333", FrogGlobals.lastCalledNum);
+		}
+
+		[Fact]
+		public void TheSearchBarFiltersByNameAndAnEmptyTextShowsAll()
+		{
+			ShowContacts();
+			string found = App.Do("type searchBar иван");
+			Assert.Contains("Иван Петров", found);
+			Assert.DoesNotContain("Анна", found);
+			Assert.Contains("Анна", App.Do("type searchBar "));
+		}
+	}
+}
