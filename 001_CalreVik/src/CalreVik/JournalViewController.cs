@@ -1,6 +1,6 @@
 /*
  * Recent-calls screen that owns a JournalData source, refreshes it each time the view appears and
- * sets Settings.isInPhoneCall when the source reports a selected person.
+ * sets Settings.isInPhoneCall and calls when the source reports a selected person.
  */
 using System;
 using MonoTouch.UIKit;
@@ -38,7 +38,7 @@ namespace CalreVik
             this.journalData = new JournalData();
 			
             this._journalTable.Source = this.journalData;
-            // This subscription lets a row tap reach CallPerson, which only sets the flag.
+            // This subscription lets a row tap reach CallPerson, which places the call.
             journalData.PersonFromJournalSelected += CallPerson;
         }
 
@@ -76,6 +76,7 @@ namespace CalreVik
         private void CallPerson(ContactItem person, string phoneNumber)
         {
             Settings.isInPhoneCall = true;
+            Settings.Call(person, phoneNumber);
         }
 		
         [Outlet]

@@ -1,0 +1,35 @@
+using Xunit;
+
+namespace CalreVik.Tests
+{
+	// Job 4: the recent calls, and a row tap that calls again.
+	public class JournalTests
+	{
+		[Fact]
+		public void PlacedCallsShowAsRowsAndARowTapCallsAgain()
+		{
+			FrogGlobals.RedirecttInternet = false;
+			UserSettings.Login = "journal";
+			foreach (var number in new[] { "4441", "4442" })
+				App.Do("tab 0", "type PhoneTfx " + number, "tap CallBtn");
+
+			// The entries closest to the last called number come first, the last called one ends the list.
+			string screen = App.Do("tab 2");
+			Assert.True(screen.IndexOf("| 4441 |") < screen.IndexOf("| 4442 |"), screen);
+
+			App.Do("row 0 0");
+			Assert.Equal("4441", FrogGlobals.lastCalledNum);
+			App.Until(() => TestServer.Service.Balance("journal") == 0);
+			Assert.Equal(0, TestServer.Service.Balance("journal"));
+		}
+
+		[Fact]
+		public void GetDistanceCountsSingleCharacterEdits()
+		{
+			Assert.Equal(0, Levenshtein.GetDistance("+7900", "+7900"));
+			Assert.Equal(1, Levenshtein.GetDistance("+7900", "+7901"));
+			Assert.Equal(1, Levenshtein.GetDistance("+7900", "7900"));
+			Assert.Equal(3, Levenshtein.GetDistance("", "123"));
+		}
+	}
+}
