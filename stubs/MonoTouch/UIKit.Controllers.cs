@@ -136,7 +136,10 @@ namespace MonoTouch.UIKit
 
 		public void PresentViewController (UIViewController vc, bool animated, NSAction completion)
 		{
+			// As on the device, a child controller presents over the whole screen: from its root.
 			var top = this;
+			while (top.ParentViewController != null)
+				top = top.ParentViewController;
 			while (top.PresentedViewController != null)
 				top = top.PresentedViewController;
 			top.PresentedViewController = vc;

@@ -104,6 +104,12 @@ namespace CalreVik
 		
 		void HandleMailBtnTouchUpInside (object sender, EventArgs e)
 		{
+			if (!MFMailComposeViewController.CanSendMail)
+				return;
+			mail = new MFMailComposeViewController ();
+			mail.SetToRecipients (new string[] { "support@callservice.example" });
+			mail.MailComposeDelegate = new CustomMailComposeDelegate ();
+			PresentViewController (mail, true, null);
 		}
 		
 		void HandlePhoneBtnTouchUpInside (object sender, EventArgs e)

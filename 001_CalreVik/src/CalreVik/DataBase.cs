@@ -19,9 +19,9 @@ namespace CalreVik
         private static SQLite.SQLiteConnection connection;
 
         // One stored value of the account: login, password, SID, activation number, forwarding.
+        // (The project's own SQLite attributes shadow the library's, so the key is kept by hand.)
         public class Record
         {
-            [SQLite.PrimaryKey]
             public string Key { get; set; }
             public string Value { get; set; }
         }
@@ -70,19 +70,21 @@ namespace CalreVik
 
         private static string Read(string key)
         {
-            var record = Connection.Find<Record>(key);
+            var record = Connection.Table<Record>().Where(r => r.Key == key).FirstOrDefault();
             return record == null || record.Value == null ? "" : record.Value;
         }
 
         private static void Save(string key, string value)
         {
-            Connection.InsertOrReplace(new Record { Key = key, Value = value });
+            Connection.Execute("DELETE FROM Record WHERE Key = ?", key);
+            Connection.Insert(new Record { Key = key, Value = value });
         }
 
         public static string ReadLogin() { return Read("login"); }
         public static string ReadPassword() { return Read("password"); }
         public static string ReadSID() { return Read("sid"); }
         public static string ReadActivationNumber() { return Read("activationNumber"); }
+        public static string ReadRedirectNumber() { return Read("redirectNumber"); }
 
         public static void SaveLogin(string login, string password)
         {

@@ -3,7 +3,7 @@
  * forwarding command, or moves on to the help screen, and the view slides up while the keyboard is
  * shown. The button handler reads the stored login from DB. With no login it registers this
  * controller with SmsSender and asks for activation. With a login it compares the entered number
- * with toNumber, then either saves the flag and presents HelpViewController or composes a
+ * with toNumber, the stored forwarding number, then either saves the flag and presents HelpViewController or composes a
  * forwarding SMS. Keyboard observers added in ViewDidLoad are removed in ViewDidUnload.
  */
 using System;
@@ -88,6 +88,7 @@ namespace CalreVik
 					var user = DB.ReadLogin();
 					
 					if(user != "") {
+						toNumber = DB.ReadRedirectNumber();
 						// When the entered number equals toNumber, no SMS is composed; the flag is
 						// saved and the help screen is presented instead.
 						if(toNumber == toNumberTbx.Text.ToString()){

@@ -1,7 +1,8 @@
 /*
  * Builds the settings screen as a MonoTouch.Dialog form hosted inside this controller's view. The
  * form has one call section per entry in FrogGlobals.currentCountries, a switch for sending
- * internet traffic over SMS, and a link to the developers page. The switch handlers reset
+ * internet traffic over SMS, links to the forwarding and purchases screens, and a link to the
+ * developers page. The switch handlers reset
  * FrogGlobals to its standard settings before they store the new value. The developers page is
  * created lazily and reused, and MakeInAppPurchases builds a shop that lists balance products with
  * one or two buy options each.
@@ -42,6 +43,7 @@ namespace CalreVik
 			useSms = new BooleanElement ("Заменить интернет на Sms", FrogGlobals.RedirecttInternet);
 			
 			Redirect = new StyledStringElement ("Настройки редиректа", () => {
+				RedirectSettings();
 			});
 			
 			// Order matters here: the reset runs first and the chosen value is written after it.
@@ -75,6 +77,14 @@ namespace CalreVik
 				},
 				new Section("Интернет") {
 					useSms,
+				},
+				new Section("Услуги") {
+					Redirect,
+					new StyledStringElement ("Купить монеты", () => {
+						if (purchacesVC == null)
+							purchacesVC = new PurchaseCreditsViewController();
+						NavigationController.PushViewController(purchacesVC, true);
+					}),
 				},
 				new Section("Разработчики") {
 					about,
@@ -112,6 +122,8 @@ namespace CalreVik
 		
 		private void RedirectSettings()
 		{		
+			if (redirVC == null)
+				redirVC = new RedirectViewController();
 			NavigationController.PushViewController(redirVC, true);	
 		}
 		

@@ -1,0 +1,61 @@
+using MonoTouch.Foundation;
+using Xunit;
+
+namespace CalreVik.Tests
+{
+	// Jobs 6 and 8: the settings screen, About developers and call forwarding.
+	public class SettingsTests
+	{
+		[Fact]
+		public void TheSmsSwitchIsStoredAcrossARestart()
+		{
+			FrogGlobals.RedirecttInternet = false;
+			Assert.Contains("Заменить интернет на Sms | on", App.Do("tab 3", "tap Заменить интернет на Sms"));
+
+			NSUserDefaults.ResetStandardUserDefaults();
+			UserSettings.Load();
+
+			Assert.True(FrogGlobals.RedirecttInternet);
+			FrogGlobals.RedirecttInternet = false;
+		}
+
+		[Fact]
+		public void AboutMailOpensAComposerThatSendFinishes()
+		{
+			App.Do("tab 3", "tap О разработчиках");
+			Assert.Contains("mail to support@callservice.example", App.Do("tap mailBtn"));
+			Assert.Contains("AboutDevelopersViewController", App.Do("send"));
+			App.Do("back");
+		}
+
+		[Fact]
+		public void DbKeepsTheLoginSidAndForwardingNumber()
+		{
+			DB.SaveLogin("login-1", "pass-1");
+			DB.SaveSID("sid-1");
+			DB.SaveRedirectNumber("login-1", "pass-1", "+7 900");
+			DB.SaveSID("sid-2");
+
+			Assert.Equal("login-1", DB.ReadLogin());
+			Assert.Equal("pass-1", DB.ReadPassword());
+			Assert.Equal("sid-2", DB.ReadSID());
+			Assert.Equal("+7 900", DB.ReadRedirectNumber());
+		}
+
+		[Fact]
+		public void ForwardingSendsTheForwardingSmsAndTheSameNumberAgainOpensHelp()
+		{
+			DB.SaveLogin("a1b2", "secret");
+			DB.SaveRedirectNumber("a1b2", "secret", "");
+			App.Do("tab 3", "tap Настройки редиректа", "type toNumberTbx +7 (900) 111-22-33");
+
+			Assert.Contains(": m-12 secret 79001112233 (send / cancel)", App.Do("tap doneBtn"));
+			App.Do("send");
+			App.Until(() => DB.ReadRedirectNumber() != "");
+			Assert.Equal("+7 (900) 111-22-33", DB.ReadRedirectNumber());
+
+			Assert.Contains("thirdImg: InstructionsView images/instructions_Firstlly.png", App.Do("tap doneBtn"));
+			App.Do("back", "back");
+		}
+	}
+}
