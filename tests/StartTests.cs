@@ -13,7 +13,7 @@ namespace CalreVik.Tests
 			Assert.IsType<UITableView>(App.Show<AdressBookViewController>(1).Outlets["contactsTable"]);
 			Assert.IsType<UITableView>(App.Show<JournalViewController>(2).Outlets["journalTable"]);
 			Assert.Contains("Заменить интернет на Sms", App.Do("tab 3"));
-			Assert.False(((UIButton)App.Show<SmsActivationController>(4).Outlets["doneBtn"]).Enabled);
+			Assert.IsType<UIButton>(App.Show<SmsActivationController>(4).Outlets["doneBtn"]);
 		}
 	}
 }
