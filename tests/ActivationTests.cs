@@ -39,7 +39,7 @@ namespace CalreVik.Tests
 			using (TestServer.Use(TestServer.Start(new Service(true))))
 			{
 				var vc = RequestSms();
-				App.Until(() => UIAlertView.Open.Any());
+				App.Until(() => App.Do("screen").Contains("Код активации не получен"));
 				Assert.Contains("Код активации не получен", App.Do("screen"));
 				Assert.False(((UIButton)vc.Outlets["doneBtn"]).Enabled);
 				App.Do("tap OK");

@@ -14,6 +14,7 @@ namespace CalreVik.Tests
 		static void Dial(string login, string number)
 		{
 			UserSettings.Login = login;
+			UserSettings.CurrentBalance = "";
 			App.Do("tab 0");
 			Field.Text = number;
 			App.Do("tap CallBtn");
@@ -29,6 +30,7 @@ namespace CalreVik.Tests
 			App.Do("tap OneBtn", "tap TwoBtn", "tap FiveBtn", "hold DeleteBtn 1.5", "tap SixBtn");
 			Assert.Equal("126", Field.Text);
 
+			UserSettings.CurrentBalance = "";
 			App.Do("tap CallBtn");
 			App.Until(() => UserSettings.CurrentBalance == "20");
 

@@ -25,6 +25,7 @@ namespace CalreVik.Tests
 			string screen = ShowContacts();
 			Assert.Contains("section 0 \"А\"\n    row 0: Анна Бельская\n  section 1 \"И\"\n    row 0: Иван Петров", screen.Replace("\r", ""));
 
+			UserSettings.CurrentBalance = "";
 			App.Do("row 1 0");
 			App.Until(() => UserSettings.CurrentBalance == "20");
 

@@ -28,6 +28,7 @@ namespace CalreVik.Tests
 		// Sends the app's requests to url for as long as the returned scope lives.
 		public static IDisposable Use(string url)
 		{
+			var launched = App.Tab; // the launch points the app at Url
 			Environment.SetEnvironmentVariable("CALREVIK_SERVER", url);
 			return new Scope();
 		}

@@ -205,12 +205,14 @@ namespace MonoTouch.StoreKit
 		public void AddTransactionObserver (SKPaymentTransactionObserver observer) { observers.Add (observer); }
 		public void RemoveTransactionObserver (SKPaymentTransactionObserver observer) { observers.Remove (observer); }
 
-		/// <summary>The user does not pay: the payment ends Failed.</summary>
+		/// <summary>The user does not pay: a second later (the store's sheet) the payment ends Failed.</summary>
 		public void AddPayment (SKPayment payment)
 		{
 			var t = new SKPaymentTransaction (payment, SKPaymentTransactionState.Failed) { Error = new NSError () };
-			foreach (var o in observers.ToList ())
-				o.UpdatedTransactions (this, new[] { t });
+			NSTimer.CreateScheduledTimer (1, () => {
+				foreach (var o in observers.ToList ())
+					o.UpdatedTransactions (this, new[] { t });
+			});
 		}
 
 		public void FinishTransaction (SKPaymentTransaction transaction) {}

@@ -93,14 +93,17 @@ namespace CalreVik
 		}
 		
 		/// <summary>
-		/// Forwards the product's PurchasableItemId to the purchase manager; with showLoading true it first
-		/// subscribes a handler that hides the loading overlay when the manager raises
-		/// ItemFinished.
+		/// Sets the purchase result handlers and forwards the product's PurchasableItemId to the
+		/// purchase manager; with showLoading true it first shows the loading overlay and
+		/// subscribes a handler that hides it when the manager raises ItemFinished.
 		/// </summary>
 		public static void PurchaseProduct(PurchasableItem item, bool showLoading = false)
 		{
+			Settings.BalansProvideSuccessed = OnUserDidSuccesfullyPurchase;
+			Settings.BalansProvideFailed = OnUserDidntSuccesfullyPurchase;
 			if (showLoading)
 			{
+				ShowLoading();
 				purchaseManager.ItemFinished += (arg1, arg2) => {
 					AppDelegate.HideLoading();
 				};	

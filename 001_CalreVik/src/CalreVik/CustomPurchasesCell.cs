@@ -39,6 +39,7 @@ namespace CalreVik
             {
                 set
                 {
+                    myAmountLbl.Text = value;
                 }
             }
 
@@ -47,6 +48,7 @@ namespace CalreVik
             {
                 set
                 {
+                    myPriceLbl.Text = value;
                 }
             }
 

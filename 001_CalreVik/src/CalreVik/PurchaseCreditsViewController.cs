@@ -31,6 +31,11 @@ namespace CalreVik
 
         public override void ViewDidLoad()
         {
+            base.ViewDidLoad();
+            Title = "Купить монеты";
+            CreateEmptyPurchaseProperty();
+            if (Settings.Purchase(1, () => RecivedPurchases(Settings.CurrentPurchases)))
+                RecivedPurchases(Settings.CurrentPurchases);
         }
 
         /*
@@ -38,6 +43,8 @@ namespace CalreVik
         */
         void RecivedPurchases(List<PurchasableItem> items)
         {
+            LoadData(items);
+            activityIndicator.StopAnimating();
         }
 
         //Internal variables for unit outlets
@@ -58,6 +65,13 @@ namespace CalreVik
 
         private void LoadData(List<PurchasableItem> items)
         {
+            var products = new List<PurchasableItem>();
+            foreach (var item in items)
+                if (item.PurchasableItemId == PurchasableItem.BalanceID)
+                    products.AddRange(item.Products);
+            purchaseData = new PurchasesData(products);
+            purchasesTable.Source = purchaseData;
+            purchasesTable.ReloadData();
         }
 
         public override void ViewWillAppear(bool animated)
@@ -72,6 +86,8 @@ namespace CalreVik
         //create empty purchase property for begin loading
         void CreateEmptyPurchaseProperty()
         {
+            LoadData(new List<PurchasableItem>());
+            activityIndicator.StartAnimating();
         }
 
         /// <summary>

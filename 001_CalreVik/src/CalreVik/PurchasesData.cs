@@ -28,14 +28,16 @@ namespace CalreVik
 
         public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
         {
-            var cell = new UITableViewCell(UITableViewCellStyle.Value1, "purchase");
-            cell.TextLabel.Text = purchases[indexPath.Row].ItemName;
-            cell.DetailTextLabel.Text = purchases[indexPath.Row].Value;
+            var purchaseCell = new CustomPurchasesCell();
+            var cell = (UITableViewCell)purchaseCell.View;
+            purchaseCell.Amount = purchases[indexPath.Row].ItemName;
+            purchaseCell.Price = purchases[indexPath.Row].Value;
             return cell;
         }
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
         {
+            AppDelegate.PurchaseProduct(purchases[indexPath.Row], true);
         }
     }
 
