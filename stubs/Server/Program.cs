@@ -3,6 +3,7 @@
 // places calls against a balance, sells balance products, credits paid purchases, takes
 // forwarding settings and error reports. Not the real service; everything is kept in memory.
 using System;
+using Google.Protobuf;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -29,6 +30,19 @@ namespace CalreVik.Server
 		{
 			int b;
 			return balances.TryGetValue (login ?? "", out b) ? b : StartBalance;
+		}
+
+		/// <summary>The string field of that number in a report (Protocol Buffers), or null.</summary>
+		public static string ReportField (byte[] report, int number)
+		{
+			var input = new CodedInputStream (report);
+			uint tag;
+			while ((tag = input.ReadTag ()) != 0) {
+				if (WireFormat.GetTagFieldNumber (tag) == number && WireFormat.GetTagWireType (tag) == WireFormat.WireType.LengthDelimited)
+					return input.ReadString ();
+				input.SkipLastField ();
+			}
+			return null;
 		}
 
 		/// <summary>Answers one request: path and query in, the text of the answer out.</summary>
@@ -69,6 +83,7 @@ namespace CalreVik.Server
 			default:
 				if (path.StartsWith ("errors/") && body != null) {
 					ErrorReports.Add (body);
+					Console.WriteLine ("error report: " + ReportField (body, 1) + " " + ReportField (body, 2) + " " + ReportField (body, 6));
 					return "ok";
 				}
 				return null;

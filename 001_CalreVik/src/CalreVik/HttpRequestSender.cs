@@ -105,6 +105,7 @@ namespace CalreVik
                 catch (Exception ex)
                 {
                     Console.WriteLine("Request " + query + " failed: " + ex.Message);
+                    Calvalin.Common.ErrorHandler.Handle(ex, true);
                     lock (sync)
                         response = query;
                     mainThread.InvokeOnMainThread(errorHandler);

@@ -40,12 +40,26 @@ namespace Calvalin.Common
 		//It needs for save error while it is sending to server
 		private static IDeviceStorage _errorHelper;
 
+		//The key of the saved error in the storage
+		private const string ErrorKey = "Calvalin.Common.ErrorHandler.Error";
+
 		/// <summary>
 		/// Differs from the overload below only by the trailing serverUrl; the first five
 		/// parameters match in type and order.
 		/// </summary>
 		public static void Init(string appName, string version, IDeviceInfo deviceInfo, ILog log, IDeviceStorage iDeviceStorage, string serverUrl)
 		{
+			_appName = appName;
+			_version = version;
+			_deviceInfo = deviceInfo;
+			_log = log;
+			_errorHelper = iDeviceStorage;
+			_serverUrl = serverUrl;
+			AppDomain.CurrentDomain.UnhandledException -= HandleUnhandledException;
+			AppDomain.CurrentDomain.UnhandledException += HandleUnhandledException;
+			string saved = _errorHelper.Load(ErrorKey);
+			if (!String.IsNullOrEmpty(saved))
+				UploadErrorAsync(Site(), Convert.FromBase64String(saved));
 		}
 
 		/// <summary>
@@ -54,6 +68,7 @@ namespace Calvalin.Common
 		/// </summary>
 		public static void Init(string appName, string version, IDeviceInfo deviceInfo, ILog log, IDeviceStorage iDeviceStorage)
 		{
+			Init(appName, version, deviceInfo, log, iDeviceStorage, Environment.GetEnvironmentVariable("CALREVIK_SERVER") ?? "http://localhost:5080/");
 		}
 
 		/// <summary>
@@ -63,6 +78,8 @@ namespace Calvalin.Common
 		/// <param name="isAsync">In what thread we have got the exception</param>
 		public static void Handle(Exception ex, bool isAsync)
 		{
+			_log.Debug(ex.ToString());
+			Send(ex, isAsync);
 		}
 
 		/// <summary>
@@ -73,6 +90,9 @@ namespace Calvalin.Common
 		/// </summary>
 		private static void HandleUnhandledException(object sender, UnhandledExceptionEventArgs e)
 		{
+			var ex = e.ExceptionObject as Exception;
+			if (ex != null)
+				Handle(ex, false);
 		}
 
 		/// <summary>
@@ -83,6 +103,26 @@ namespace Calvalin.Common
 		/// <param name="isAsync">In what thread we have got the exception</param>
 		private static void Send(Exception ex, bool isAsync)
 		{
+			var request = new ErrorRequest();
+			request.AppName = _appName;
+			request.Version = _version;
+			request.DeviceModel = _deviceInfo.Model;
+			request.OsVersion = _deviceInfo.OsVersion;
+			request.Trace = ex.StackTrace;
+			request.Name = ex.GetType().Name;
+			request.CreateDate = DateTime.UtcNow;
+			byte[] error = request.ToByteArray();
+			SaveError(error);
+			if (isAsync)
+				UploadErrorAsync(Site(), error);
+			else
+				UploadError(Site(), error);
+		}
+
+		// The address that takes this app's errors: {server}errors/{app}/{version}
+		private static string Site()
+		{
+			return _serverUrl.TrimEnd('/') + "/errors/" + Uri.EscapeDataString(_appName) + "/" + Uri.EscapeDataString(_version);
 		}
 
 		/// <summary>
@@ -91,10 +131,12 @@ namespace Calvalin.Common
 		/// <param name="bytes">Bytes.</param>
 		private static void SaveError(byte[] bytes)
 		{
+			_errorHelper.Save(Convert.ToBase64String(bytes), ErrorKey);
 		}
 
 		private static void DeleteError()
 		{
+			_errorHelper.Save(null, ErrorKey);
 		}
 
 		/// <summary>
@@ -104,6 +146,16 @@ namespace Calvalin.Common
 		/// <param name="error">Error.</param>
 		private static void UploadError(string site, byte[] error)
 		{
+			try
+			{
+				using (var client = new WebClient())
+					client.UploadData(site, "POST", error);
+				DeleteError();
+			}
+			catch (Exception e)
+			{
+				_log.Debug("The error is kept to send later: " + e.Message);
+			}
 		}
 
 		/// <summary>
@@ -113,6 +165,7 @@ namespace Calvalin.Common
 		/// <param name="error">Error.</param>
 		private static void UploadErrorAsync(string site, byte[] error)
 		{
+			System.Threading.ThreadPool.QueueUserWorkItem(state => UploadError(site, error));
 		}
     }
 }

@@ -20,6 +20,7 @@ namespace Calvalin.Common
 		private string _version;
 		private string _trace;
 		private string _name;
+		private DateTime _createDate;
 
 		/// <summary>
 		/// Name of the aplication.
@@ -28,6 +29,7 @@ namespace Calvalin.Common
             {
                 set
                 {
+                    _appName = value;
                 }
             }
 
@@ -39,6 +41,7 @@ namespace Calvalin.Common
             {
                 set
                 {
+                    _version = value;
                 }
             }
 
@@ -50,6 +53,7 @@ namespace Calvalin.Common
             {
                 set
                 {
+                    _deviceModel = value;
                 }
             }
 
@@ -61,6 +65,7 @@ namespace Calvalin.Common
             {
                 set
                 {
+                    _osVersion = value;
                 }
             }
 
@@ -72,6 +77,7 @@ namespace Calvalin.Common
             {
                 set
                 {
+                    _trace = value;
                 }
             }
 
@@ -83,6 +89,7 @@ namespace Calvalin.Common
             {
                 set
                 {
+                    _name = value;
                 }
             }
 
@@ -95,8 +102,29 @@ namespace Calvalin.Common
             {
                 set
                 {
+                    _createDate = value;
                 }
             }
+
+		/// <summary>
+		/// The report in the Protocol Buffers wire format: fields 1 to 6 are the strings (app name,
+		/// version, device model, OS version, trace, exception name), field 7 the create date in
+		/// milliseconds since 1970-01-01 UTC. An unset string is left out.
+		/// </summary>
+		public byte[] ToByteArray()
+		{
+			using (var buffer = new MemoryStream())
+			{
+				WriteString(buffer, 1, _appName);
+				WriteString(buffer, 2, _version);
+				WriteString(buffer, 3, _deviceModel);
+				WriteString(buffer, 4, _osVersion);
+				WriteString(buffer, 5, _trace);
+				WriteString(buffer, 6, _name);
+				WriteInt64(buffer, 7, (long)(_createDate.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds);
+				return buffer.ToArray();
+			}
+		}
 
 		/// <summary>
 		/// These are the Protocol Buffers wire types; in that format a field key is (field number
@@ -119,6 +147,12 @@ namespace Calvalin.Common
 
 		private void WriteString(Stream buffer, uint tag, string value)
 		{
+			if (value == null)
+				return;
+			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(value);
+			WriteTag(buffer, tag, WireType.LengthDelimited);
+			WriteRawVarint32(buffer, (uint)bytes.Length);
+			buffer.Write(bytes, 0, bytes.Length);
 		}
 
 		/// <summary>
@@ -127,10 +161,13 @@ namespace Calvalin.Common
 		/// </summary>
 		private void WriteInt64(Stream buffer, uint tag, long value)
 		{
+			WriteTag(buffer, tag, WireType.Varint);
+			WriteRawVarint64(buffer, (ulong)value);
 		}
 
 		private void WriteTag(Stream buffer, uint tag, WireType type)
 		{
+			WriteRawVarint32(buffer, (tag << 3) | (uint)type);
 		}
 
 		/// <summary>
@@ -139,10 +176,17 @@ namespace Calvalin.Common
 		/// </summary>
 		private void WriteRawVarint32(Stream buffer, uint value)
 		{
+			WriteRawVarint64(buffer, value);
 		}
 
 		private void WriteRawVarint64(Stream buffer, ulong value)
 		{
+			while (value > 0x7F)
+			{
+				buffer.WriteByte((byte)((value & 0x7F) | 0x80));
+				value >>= 7;
+			}
+			buffer.WriteByte((byte)value);
 		}
     }  
 }
