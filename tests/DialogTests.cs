@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using MonoTouch.Dialog;
+using MonoTouch.Foundation;
+using MonoTouch.UIKit;
+using Xunit;
+
+namespace CalreVik.Tests
+{
+	// Jobs 11-13: the controls of the MonoTouch.Dialog library.
+	public class DialogTests : UIViewController, IDidSwipe2
+	{
+		readonly List<int> reports = new List<int>();
+
+		public void DidSwipe(NSIndexPath ip, int type) { reports.Add(type); }
+
+		static IEnumerable<UIView> All(UIView v)
+		{
+			return new[] { v }.Concat(v.Subviews.SelectMany(All));
+		}
+
+		// Shows a control in a fresh view, touches the button that pick chooses, lets the animations end.
+		void Touch(UIView control, System.Action<UIView> show, System.Func<UIButton, bool> pick)
+		{
+			show(new UIView(new RectangleF(0, 0, 320, 460)));
+			All(control).OfType<UIButton>().First(pick).Tap();
+			NSRunLoop.Advance(1);
+		}
+
+		[Fact]
+		public void GlassPanelReportsTheTouchedCellOrZeroForTheBackdrop()
+		{
+			foreach (int id in new[] { 9, 0 })
+			{
+				var glass = new GlassPanel(null, null);
+				glass.Tapped += (sender, e) => reports.Add(e.ButtonId);
+				Touch(glass, v => glass.ShowInView(v, 0), b => id == 0 ? !(b is GlassPanelButton) : b is GlassPanelButton && ((GlassPanelButton)b).btn_id == id);
+			}
+			Assert.Equal(new[] { 9, 0 }, reports);
+		}
+
+		[Fact]
+		public void EditPanelReportsReturnWithTheNewTextOrZeroForTheBackdrop()
+		{
+			var edit = new EditPanel("old", null, null);
+			edit.Tapped += (sender, e) => reports.Add(e.ButtonId);
+			edit.ShowInView(new UIView(new RectangleF(0, 0, 320, 460)), 0);
+			All(edit).OfType<UITextView>().First().Type(" text\n");
+			NSRunLoop.Advance(1);
+			Assert.Equal("old text", edit.new_text);
+
+			var backdrop = new EditPanel("old", null, null);
+			backdrop.Tapped += (sender, e) => reports.Add(e.ButtonId);
+			Touch(backdrop, v => backdrop.ShowInView(v, 0), b => true);
+			Assert.Equal(new[] { -1, 0 }, reports);
+		}
+
+		class Rows : UITableViewSource
+		{
+			public override int RowsInSection(UITableView tableview, int section) { return 3; }
+			public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath) { return new SwipableCell2(UITableViewCellStyle.Default, new NSString("row")); }
+		}
+
+		[Fact]
+		public void ASwipePastFortyPercentReportsItsDirection()
+		{
+			SwipableCell2.SwipeActions = true;
+			var table = new DragTableView(new RectangleF(0, 0, 320, 460), UITableViewStyle.Plain) { consumer = this, Source = new Rows() };
+			var swipes = new[] { new[] { 200f, 40f }, new[] { 40f, 200f }, new[] { 100f, 150f } };
+			for (int row = 0; row < 3; row++)
+				table.CellAt(NSIndexPath.FromRowSection(row, 0)).GestureRecognizers.OfType<UIPanGestureRecognizer>().First()
+					.Pan(new PointF(swipes[row][0], 22), new PointF(swipes[row][1], 22));
+			NSRunLoop.Advance(1);
+
+			Assert.Equal(new[] { 3, 1 }, reports);
+		}
+	}
+}
