@@ -75,5 +75,24 @@ namespace CalreVik.Tests
 
 			Assert.Equal(new[] { 3, 1 }, reports);
 		}
+
+		[Fact]
+		public void ATapStartsAndEndsInPlaceEditAndThePullHeaderScales()
+		{
+			SwipableCell2.SwipeActions = true;
+			var cell = new SwipableCell2(UITableViewCellStyle.Default, new NSString("row")) { InplaceEdit = true };
+			var tap = cell.GestureRecognizers.OfType<UITapGestureRecognizer>().First();
+			tap.Tap();
+			Assert.Same(cell, SwipableCell2.inplace_editing_cell());
+			tap.Tap();
+			Assert.False(SwipableCell2.inplace_editing());
+
+			var header = new RefreshTableHeaderView2(new RectangleF(0, -60, 320, 60));
+			header.ScrollLocation(-30, false);
+			Assert.Equal(0.5f, header.Subviews[0].Layer.Transform.m11);
+			header.end_drag(true, false);
+			header.ScrollLocation(-10, false);
+			Assert.Equal(1f, header.Subviews[0].Layer.Transform.m11);
+		}
 	}
 }
