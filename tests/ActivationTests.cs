@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using CalreVik.Server;
 using MonoTouch.UIKit;
 using Xunit;
@@ -42,6 +43,12 @@ namespace CalreVik.Tests
 				App.Until(() => App.Do("screen").Contains("Код активации не получен"));
 				Assert.Contains("Код активации не получен", App.Do("screen"));
 				Assert.False(((UIButton)vc.Outlets["doneBtn"]).Enabled);
+				App.Do("tap OK");
+
+				// A second press shows one alert, not one more for the earlier press.
+				App.Do("tap sendSmsRequestBtn", "send");
+				App.Until(() => App.Do("screen").Contains("Код активации не получен"));
+				Assert.Single(Regex.Matches(App.Do("screen"), "Код активации не получен"));
 				App.Do("tap OK");
 			}
 		}

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace CalreVik.Tests
@@ -10,12 +11,19 @@ namespace CalreVik.Tests
 		{
 			FrogGlobals.RedirecttInternet = false;
 			UserSettings.Login = "journal";
+			// Before any call the last row has no number: its tap places no call and the journal still shows.
+			FrogGlobals.lastCalledNum = "";
+			int last = Regex.Matches(App.Do("tab 2"), @"\n    row \d+:").Count - 1;
+			App.Do("row 0 " + last, "tab 0");
+			Assert.Contains("    row 0:", App.Do("tab 2"));
+
 			foreach (var number in new[] { "4441", "4442" })
 				App.Do("tab 0", "type PhoneTfx " + number, "tap CallBtn");
 
 			// The entries closest to the last called number come first, the last called one ends the list.
 			string screen = App.Do("tab 2");
-			Assert.True(screen.IndexOf("| 4441 |") < screen.IndexOf("| 4442 |"), screen);
+			int first = screen.IndexOf("| 4441 |");
+			Assert.True(first >= 0 && first < screen.IndexOf("| 4442 |"), screen);
 
 			App.Do("row 0 0");
 			Assert.Equal("4441", FrogGlobals.lastCalledNum);

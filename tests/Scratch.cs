@@ -17,7 +17,6 @@ namespace CalreVik.Tests
 			Directory.CreateDirectory(home);
 			Environment.SetEnvironmentVariable("HOME", home);
 			Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
-			Environment.SetEnvironmentVariable("HOME", home);
 		}
 	}
 }

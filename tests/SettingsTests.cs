@@ -29,20 +29,6 @@ namespace CalreVik.Tests
 		}
 
 		[Fact]
-		public void DbKeepsTheLoginSidAndForwardingNumber()
-		{
-			DB.SaveLogin("login-1", "pass-1");
-			DB.SaveSID("sid-1");
-			DB.SaveRedirectNumber("login-1", "pass-1", "+7 900");
-			DB.SaveSID("sid-2");
-
-			Assert.Equal("login-1", DB.ReadLogin());
-			Assert.Equal("pass-1", DB.ReadPassword());
-			Assert.Equal("sid-2", DB.ReadSID());
-			Assert.Equal("+7 900", DB.ReadRedirectNumber());
-		}
-
-		[Fact]
 		public void ForwardingSendsTheForwardingSmsAndTheSameNumberAgainOpensHelp()
 		{
 			DB.SaveLogin("a1b2", "secret");

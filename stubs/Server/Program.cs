@@ -21,6 +21,7 @@ namespace CalreVik.Server
 		readonly Dictionary<string, string> sids = new Dictionary<string, string> ();
 		readonly Dictionary<string, int> balances = new Dictionary<string, int> ();
 		readonly HashSet<string> receipts = new HashSet<string> ();
+		readonly Dictionary<string, string> forwards = new Dictionary<string, string> ();
 		readonly bool emptySids;
 		public readonly List<byte[]> ErrorReports = new List<byte[]> ();
 
@@ -78,8 +79,13 @@ namespace CalreVik.Server
 				balances [login] = Balance (login) + int.Parse (m.Groups [1].Value);
 				return "ok " + balances [login];
 			}
-			case "redirect":
+			case "redirect": {
+				string login = arg ("login") ?? "", forward = arg ("forward") ?? "";
+				if (login == "" || forward == "")
+					return "error";
+				forwards [login] = forward;
 				return "ok";
+			}
 			default:
 				if (path.StartsWith ("errors/") && body != null) {
 					ErrorReports.Add (body);

@@ -1,7 +1,7 @@
 /*
- * Static holder of one SQLiteConnection and a database name shared by the whole app, with Drop,
- * Clear, a private Create that receives a connection, and InsertPersonWithNumbers taking a contact
- * and one number string.
+ * DB, the static holder of one SQLiteConnection and a database name shared by the whole app, with
+ * Drop, Clear, a private Create that receives a connection, InsertPersonWithNumbers taking a contact
+ * and one number string, and the account's stored values (login, password, SID, forwarding number).
  */
 namespace SimpleDB
 {

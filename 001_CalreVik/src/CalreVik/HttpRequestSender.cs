@@ -299,10 +299,13 @@ namespace CalreVik
             alert.Show();
         }
 
+        // each SID answer goes once to the handlers subscribed when it came, then they are cleared
         private static void GetCompletion()
         {
-            if (recivedSIDHandler != null)
-                recivedSIDHandler(response);
+            RecivedSIDHandler handlers = recivedSIDHandler;
+            recivedSIDHandler = null;
+            if (handlers != null)
+                handlers(response);
         }
 
         // answers "ok BALANCE"; keeps the balance and tells who listens

@@ -160,7 +160,7 @@ namespace CalreVik
 		/// <summary>
 		/// Purchases current item.
 		/// </summary>
-		/// <param name="purchase">Purchase we want to buy.</param>
+		/// <param name="productId">Id of the product we want to buy.</param>
 		/// <param name="showLoading">If set to <c>true</c> show loading.</param>
 		public void PurchaseProduct(string productId, bool showLoading = false)
 		{

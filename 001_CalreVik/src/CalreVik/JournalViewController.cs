@@ -76,7 +76,9 @@ namespace CalreVik
         private void CallPerson(ContactItem person, string phoneNumber)
         {
             Settings.isInPhoneCall = true;
-            Settings.Call(person, phoneNumber);
+            // An empty number (the last-called row before any call) places no call.
+            if (!String.IsNullOrEmpty(phoneNumber))
+                Settings.Call(person, phoneNumber);
         }
 		
         [Outlet]

@@ -1,7 +1,7 @@
 /*
- * Declares two delegates that report a contact with a number, and PhoneChooser, whose Show takes a
- * contact with an array of numbers and whose PhoneSelected event hands back the contact with a
- * single number string.
+ * Declares two delegates that report a contact with a number, and PhoneChooser, whose Show takes an
+ * array of numbers and hands the one the user touches to a callback, and whose PhoneSelected event
+ * takes handlers of a contact with a single number string.
  */
 using MonoTouch.UIKit;
 
