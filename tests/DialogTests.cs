@@ -56,10 +56,17 @@ namespace CalreVik.Tests
 			Assert.Equal(new[] { -1, 0 }, reports);
 		}
 
+		// Rows laid out 44 points apart; with SwipeAll the first row is a plain cell.
 		class Rows : UITableViewSource
 		{
+			public bool SwipeAll;
 			public override int RowsInSection(UITableView tableview, int section) { return 3; }
-			public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath) { return new SwipableCell2(UITableViewCellStyle.Default, new NSString("row")); }
+			public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+			{
+				var cell = SwipeAll && indexPath.Row == 0 ? new UITableViewCell() : new SwipableCell2(UITableViewCellStyle.Default, new NSString("row")) { SwipeAll = SwipeAll };
+				cell.Frame = new RectangleF(0, indexPath.Row * 44, 320, 44);
+				return cell;
+			}
 		}
 
 		[Fact]
@@ -74,6 +81,20 @@ namespace CalreVik.Tests
 			NSRunLoop.Advance(1);
 
 			Assert.Equal(new[] { 3, 1 }, reports);
+		}
+
+		[Fact]
+		public void WithSwipeAllTheBandSpansFromTheFirstVisibleRowPastPlainCells()
+		{
+			SwipableCell2.SwipeActions = true;
+			var table = new DragTableView(new RectangleF(0, 0, 320, 460), UITableViewStyle.Plain) { consumer = this, Source = new Rows { SwipeAll = true } };
+			table.CellAt(NSIndexPath.FromRowSection(2, 0)).GestureRecognizers.OfType<UIPanGestureRecognizer>().First()
+				.Pan(new PointF(100, 22), new PointF(150, 22));
+			NSRunLoop.Advance(1);
+
+			var band = table.Subviews.Single(v => !(v is UITableViewCell)).Frame;
+			Assert.Equal(0, band.Y);
+			Assert.Equal(132, band.Height);
 		}
 
 		[Fact]

@@ -278,10 +278,10 @@ namespace MonoTouch.Dialog
 				var ip = tv.IndexPathForCell (this);
 				foreach (var cell in tv.VisibleCells) {
 					var sc = cell as SwipableCell2;
+					if (sc == null || sc == this) continue;
 					var scip = tv.IndexPathForCell (sc);
 					// With SwipeAll, only visible rows at or above this one move with it.
 					if (scip.Row > ip.Row) continue;
-					if (sc == null || sc == this) continue;
 					sc.MoveCellViews (offset);
 				}
 			}
@@ -348,8 +348,8 @@ namespace MonoTouch.Dialog
 					var firstCellFrame = firstCell.Frame;
 					posY = firstCellFrame.Y;
 				}
-				posY = Frame.Y - posY;
-				posH = posY + this.Frame.Height;
+				// The band runs from the first visible row's top down to this row's bottom.
+				posH = Frame.Y - posY + this.Frame.Height;
 			} else {
 				posY = Frame.Top;
 				posH = Frame.Height;
