@@ -1,3 +1,4 @@
+using MonoTouch.Foundation;
 using MonoTouch.UIKit;
 using Xunit;
 
@@ -41,6 +42,29 @@ namespace CalreVik.Tests
 		}
 
 		[Fact]
+		public void HeldDeleteStopsWhenLiftedOutsideAndAnEarlierTimerStopsItself()
+		{
+			var delete = (UIButton)App.Show<DialPadViewController>(0).Outlets["DeleteBtn"];
+			Field.Text = "12345";
+			delete.PressDown();
+			NSRunLoop.Advance(1.5);
+			delete.PressUpOutside();
+			NSRunLoop.Advance(2);
+			Assert.Equal("1234", Field.Text);
+
+			// Two presses down, one lift: the first timer empties the field, then stops itself.
+			Field.Text = "12";
+			delete.PressDown();
+			delete.PressDown();
+			NSRunLoop.Advance(1.5);
+			delete.PressUp();
+			NSRunLoop.Advance(1);
+			Field.Text = "5";
+			NSRunLoop.Advance(2);
+			Assert.Equal("5", Field.Text);
+		}
+
+		[Fact]
 		public void AnEmptyNumberPlacesNoCall()
 		{
 			int count = FrogGlobals.CountPressingButton;
@@ -68,6 +92,12 @@ namespace CalreVik.Tests
 			Assert.Contains("Магазин", shop);
 			Assert.Contains("300 монет", shop);
 			App.Do("tap Cancel", "back");
+
+			// The balance runs out again: the dialog shows again.
+			Dial("poor", "555");
+			App.Until(() => App.Do("screen").Contains("Недостаточно монет"));
+			Assert.Contains("Недостаточно монет", App.Do("screen"));
+			App.Do("tap Отмена");
 		}
 
 		[Fact]

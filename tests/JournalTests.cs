@@ -32,6 +32,19 @@ namespace CalreVik.Tests
 		}
 
 		[Fact]
+		public void ASavedCallWithoutAContactShowsAndLaterCallsAreStillSaved()
+		{
+			FrogGlobals.RedirecttInternet = false;
+			var saved = new XmlHelper();
+			saved.list.Add(new JournalPersons(null, "4449"));
+			saved.WriteInXml();
+			Assert.Contains("4449", App.Do("tab 0", "tab 2"));
+
+			App.Do("tab 0", "type PhoneTfx 4450", "tap CallBtn");
+			Assert.Contains(new XmlHelper().list, p => p.LastCalledPhone == "4450");
+		}
+
+		[Fact]
 		public void GetDistanceCountsSingleCharacterEdits()
 		{
 			Assert.Equal(0, Levenshtein.GetDistance("+7900", "+7900"));

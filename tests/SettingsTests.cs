@@ -31,11 +31,16 @@ namespace CalreVik.Tests
 		[Fact]
 		public void ForwardingSendsTheForwardingSmsAndTheSameNumberAgainOpensHelp()
 		{
+			// Without a login the activation SMS goes to the fixed number when none is stored.
+			DB.SaveLogin("", "");
+			DB.SaveSID("");
+			App.Do("tab 3", "tap Настройки редиректа", "type toNumberTbx +7 (900) 111-22-33");
+			Assert.Matches(@"SMS to \+70000000000: \S+T\d{8} \(send / cancel\)", App.Do("tap doneBtn"));
+			App.Do("cancel");
+
 			DB.SaveLogin("a1b2", "secret");
 			DB.SaveRedirectNumber("a1b2", "secret", "");
-			App.Do("tab 3", "tap Настройки редиректа", "type toNumberTbx +7 (900) 111-22-33");
-
-			Assert.Contains(": m-12 secret 79001112233 (send / cancel)", App.Do("tap doneBtn"));
+			Assert.Contains("SMS to +70000000000: m-12 secret 79001112233 (send / cancel)", App.Do("tap doneBtn"));
 			App.Do("send");
 			App.Until(() => DB.ReadRedirectNumber() != "");
 			Assert.Equal("+7 (900) 111-22-33", DB.ReadRedirectNumber());

@@ -205,6 +205,8 @@ namespace MonoTouch.UIKit
 
 		public event EventHandler TouchDown;
 		public event EventHandler TouchUpInside;
+		public event EventHandler TouchUpOutside;
+		public event EventHandler TouchCancel;
 		public event EventHandler ValueChanged;
 
 		public virtual bool BeginTracking (UITouch uitouch, UIEvent uievent) { return true; }
@@ -231,6 +233,13 @@ namespace MonoTouch.UIKit
 			EndTracking (touch, new UIEvent { AllTouches = new NSSet (touch) });
 			if (TouchUpInside != null)
 				TouchUpInside (this, EventArgs.Empty);
+		}
+
+		/// <summary>The finger lifts outside the control.</summary>
+		public void PressUpOutside ()
+		{
+			if (TouchUpOutside != null)
+				TouchUpOutside (this, EventArgs.Empty);
 		}
 
 		public void Tap () { PressDown (); PressUp (); }

@@ -41,17 +41,16 @@ namespace CalreVik
 				helper.list.Add(new ContactItem(person.FirstName, person.LastName, phones, person.Id));
 	  
 			}
-			// sorting for the sectionlist
-			helper.list.Sort((person1, person2) => string.Compare(person1.lastName, person2.lastName));
-            // The names are then ordered by their second space-separated word, so every name must
-            // contain a space or Split(...)[1] throws.
+			// sorting for the sectionlist: by the shown name "First Last", whose first letter is the section's
+			helper.list.Sort((person1, person2) => string.Compare(person1.firstName + " " + person1.lastName, person2.firstName + " " + person2.lastName));
+            // The names keep that order, so the n-th name is the n-th contact's.
             names = helper.GetNames();
 			
 			// seceond version of making sections. I made my own. It is faster and requires less memory, but it is little complecated
-			IEnumerable<string> files = names.OrderBy(name => name.Split(new char[] { ' ' })[1]);
+			IEnumerable<string> files = names;
 				
 			// A section starts wherever a name does not begin with the current section's letter.
-			// For the ordered names Anna Bell, Alex Cole, Boris Dunn this counts 2 sections, A and
+			// For the ordered names Alex Cole, Anna Bell, Boris Dunn this counts 2 sections, A and
 			// B.
 			string ss = "";
 			int count = 0; 
@@ -72,6 +71,7 @@ namespace CalreVik
 			filtredNames.AddRange(names);
 			ss = "";
 			int k = 0;
+			int n = 0;
 			foreach (var elem in files)
 			{
 				if (ss.Length == 0 || !elem.StartsWith(ss))
@@ -81,12 +81,9 @@ namespace CalreVik
 					k++;
 				}
 				
-				string[] nameslist = elem.Split(' ');
-				
-				// The contact is found by exact first and last name, so two contacts with the same
-				// name both map to the first match; k-1 is the index of the section opened most
-				// recently.
-				ContactItem person = helper.list.Find(el => el.firstName == nameslist[0] && el.lastName == nameslist[1]);
+				// The contact is the one in the same place as its name, so two contacts with the same
+				// name keep a row each; k-1 is the index of the section opened most recently.
+				ContactItem person = helper.list[n++];
 				if (!sectionElements.ContainsKey(k-1)) 
 				{
 					sectionElements.Add(k-1, new List<ContactItem>());
@@ -138,14 +135,13 @@ namespace CalreVik
         public override void RowSelected(MonoTouch.UIKit.UITableView tableView, MonoTouch.Foundation.NSIndexPath indexPath)
         {
             ContactItem person = sectionElements[indexPath.Section][indexPath.Row];
-            // With fewer than two numbers the first entry is used; with two or more the user picks
-            // one in the PhoneChooser, which is created once and reused.
+            // With fewer than two numbers the first entry is used, and a contact without a number
+            // places no call; with two or more the user picks one in the PhoneChooser, which is
+            // created once and reused.
             if (person.phoneNumbers.Length < 2)
             {
-                string phone_num = person.phoneNumbers[0];
-                if (person.phoneNumbers[0] == null)
-                    phone_num = person.phoneNumbers[1];
-                if (PersonSelected != null)
+                string phone_num = person.phoneNumbers.FirstOrDefault();
+                if (PersonSelected != null && !String.IsNullOrEmpty(phone_num))
                     PersonSelected(person, phone_num);
             }
             else
@@ -200,10 +196,8 @@ internal class MySearchResultsSource : UITableViewSource
         ContactItem person = filteredJournal[indexPath.Row];
         if (person.phoneNumbers.Length < 2)
         {
-            string phone_num = person.phoneNumbers[0];
-            if (person.phoneNumbers[0] == null)
-                phone_num = person.phoneNumbers[1];
-            if (PersonSelected != null)
+            string phone_num = person.phoneNumbers.FirstOrDefault();
+            if (PersonSelected != null && !String.IsNullOrEmpty(phone_num))
                 PersonSelected(person, phone_num);
         }
         else

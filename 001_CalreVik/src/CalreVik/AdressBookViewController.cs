@@ -101,9 +101,9 @@ namespace CalreVik
 			var myGlobs = new FrogGlobals();
 			var root = myGlobs.SaveFrog();
 			XmlHelper helper = root.XmlHelper; 
-			// Only the first saved entry with this contact id is replaced; the list is then sorted
-			// by date and cut to its first 10 entries.
-			int idx = helper.list.FindIndex(el => el.ContactItem.id == person.id);
+			// Only the first saved entry with this contact id is replaced (entries without a contact
+			// are kept); the list is then sorted by date and cut to its first 10 entries.
+			int idx = helper.list.FindIndex(el => el.ContactItem != null && person != null && el.ContactItem.id == person.id);
 			if (idx != -1)
 				helper.list.RemoveAt(idx);
 			helper.list.Add(jp);

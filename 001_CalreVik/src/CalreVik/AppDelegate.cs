@@ -35,8 +35,8 @@ namespace CalreVik
 		static LoadingView loading = null;
 		private static InAppPurchaseManager purchaseManager;
 		/// <summary>
-		/// Built on the first ShowNotEnoughMoney call and kept afterwards, so later calls present
-		/// nothing.
+		/// Built on the first ShowNotEnoughMoney call and kept afterwards; later calls present it
+		/// again.
 		/// </summary>
 		private static NotEnoughMoneyDialog notEnoughMoney;
 		
@@ -95,7 +95,7 @@ namespace CalreVik
 		/// <summary>
 		/// Sets the purchase result handlers and forwards the product's PurchasableItemId to the
 		/// purchase manager; with showLoading true it first shows the loading overlay and
-		/// subscribes a handler that hides it when the manager raises ItemFinished.
+		/// subscribes a handler that hides it, and removes itself, when the manager raises ItemFinished.
 		/// </summary>
 		public static void PurchaseProduct(PurchasableItem item, bool showLoading = false)
 		{
@@ -104,9 +104,12 @@ namespace CalreVik
 			if (showLoading)
 			{
 				ShowLoading();
-				purchaseManager.ItemFinished += (arg1, arg2) => {
+				Action<string, bool> hide = null;
+				hide = (arg1, arg2) => {
+					purchaseManager.ItemFinished -= hide;
 					AppDelegate.HideLoading();
 				};	
+				purchaseManager.ItemFinished += hide;
 			}
 			purchaseManager.PurchaseProduct(item.PurchasableItemId);
 		}
@@ -184,6 +187,8 @@ namespace CalreVik
 				
 				tab.PresentModalViewController(dv, true);
 			}
+			else
+				notEnoughMoney.Show();
 		}
 		
 		/// <summary>

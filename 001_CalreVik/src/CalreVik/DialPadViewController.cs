@@ -119,24 +119,26 @@ namespace CalreVik
 			this._deleteBtn.TouchDown += (sender, e) => {
 				i = 2;
 				
-				// The callback reads the shared timer variable, which already holds this timer
-				// when it fires.
-				timer = NSTimer.CreateRepeatingScheduledTimer(1, () => {
+				// The callback invalidates its own timer, not a newer one in the shared variable.
+				NSTimer own = null;
+				own = timer = NSTimer.CreateRepeatingScheduledTimer(1, () => {
 					if (_phoneTfx.Text.Length > 0) {
 						_phoneTfx.Text = _phoneTfx.Text.Remove(_phoneTfx.Text.Length - 1, 1);
 						i+=2;
 					} else {
-						timer.Invalidate();
+						own.Invalidate();
 					}
 				});
 			};
 			
-			// Only TouchUpInside stops the timer; if the press ends some other way, the timer runs
-			// until the field is empty.
-			this._deleteBtn.TouchUpInside += (sender, e) => {
+			// The timer stops however the press ends: lifted inside or outside the key, or cancelled.
+			EventHandler stopDelete = (sender, e) => {
 				if (timer != null)
 					timer.Invalidate();
 			};
+			this._deleteBtn.TouchUpInside += stopDelete;
+			this._deleteBtn.TouchUpOutside += stopDelete;
+			this._deleteBtn.TouchCancel += stopDelete;
 			
 			this._callBtn.TouchUpInside += HandleCallBtnTouchUpInside;
 		}

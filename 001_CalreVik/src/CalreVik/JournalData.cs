@@ -38,9 +38,11 @@ namespace CalreVik
 			tempJournal = new List<JournalPersons>();
 			tempJournal = tempJournal.Concat(helper.list).ToList();
 			// The distance is the smaller Levenshtein distance to phoneNumbers[0] and [1] (the
-			// first alone for a contact with one number); the five smallest are kept.
-			tempJournal = tempJournal.OrderBy(x => Math.Min(Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers[0]),
-			                                   Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers.ElementAtOrDefault(1) ?? x.ContactItem.phoneNumbers[0])))
+			// first alone for a contact with one number, the called number for an entry without a
+			// contact); the five smallest are kept.
+			tempJournal = tempJournal.OrderBy(x => x.ContactItem == null ? Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.LastCalledPhone) :
+			                                   Math.Min(Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers.ElementAtOrDefault(0)),
+			                                   Levenshtein.GetDistance(FrogGlobals.lastCalledNum, x.ContactItem.phoneNumbers.ElementAtOrDefault(1) ?? x.ContactItem.phoneNumbers.ElementAtOrDefault(0))))
 				.Take(5).ToList();
 			
 			// если номер важный мы его ищем в бд
@@ -135,9 +137,8 @@ namespace CalreVik
 				phoneNumber = tempPerson.LastCalledPhone;
 			else if (person.phoneNumbers.Length < 2)
 			{
-				phoneNumber = person.phoneNumbers[0];
-				if (person.phoneNumbers[0] == null)
-					phoneNumber = person.phoneNumbers[1];
+				// No number leaves it null, and the subscriber places no call.
+				phoneNumber = person.phoneNumbers.FirstOrDefault();
 			}
 			else
 			{

@@ -75,8 +75,8 @@ namespace CalreVik
 					number = DB.ReadActivationNumber();
 					withSID = true;
 				} else {
-					// SendActivationSms reads the activation number from DB again and replaces
-					// this value.
+					// SendActivationSms reads the activation number from DB again and falls back
+					// to this value when none is stored.
 					number = "+70000000000";
 					withSID = false;					
 				}
@@ -182,7 +182,7 @@ namespace CalreVik
 					Console.WriteLine ("Can't Send SMS");
 				}
 			} catch (Exception ex) {
-				Console.WriteLine ("Error sending SMS");
+				Console.WriteLine ("Error sending SMS: " + ex);
 			}
 		}
 
@@ -203,12 +203,12 @@ namespace CalreVik
 						if (SIDEnabled)
 							deleg.SendSIDRequest ();
 						
-						// When no activation number is stored, the body and recipients keep
-						// whatever the shared composer held from its last use.
-						if (number != "") {
-							message.Body = B2.B5 (number) + "T" + content;
-							message.Recipients = new string[] { number };
+						// An empty stored activation number falls back to the fixed number.
+						if (number == "") {
+							number = "+70000000000";
 						}
+						message.Body = B2.B5 (number) + "T" + content;
+						message.Recipients = new string[] { number };
 						// There is no null check on viewController here; SendActivation checks it
 						// before calling.
 						viewController.PresentViewController (message, true, null);
@@ -239,8 +239,11 @@ namespace CalreVik
 							// The body is "m-", then B2.B5 of the login, a space, the password, a
 							// space, and B2.B5 of the forwarding number.
 							message.Body = "m-" + B2.B5 (DB.ReadLogin()) + " " + DB.ReadPassword() + " " + B2.B5 (redirectNumber);
-							// The recipient is the number field as the last SendSms or
-							// SendActivation call left it; this path does not read it from DB.
+							// The recipient is the stored activation number, or the fixed one.
+							number = DB.ReadActivationNumber ();
+							if (number == "") {
+								number = "+70000000000";
+							}
 							message.Recipients = new string[] { number };
 							viewController.PresentViewController (message, true, null);
 							}
@@ -255,7 +258,7 @@ namespace CalreVik
 					Console.WriteLine ("Can't Send SMS");
 				}
 			} catch (Exception ex) {
-				Console.WriteLine ("Error sending Redirect SMS");
+				Console.WriteLine ("Error sending Redirect SMS: " + ex);
 			}
 		}
 	}
