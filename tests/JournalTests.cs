@@ -38,6 +38,7 @@ namespace CalreVik.Tests
 			var saved = new XmlHelper();
 			saved.list.Add(new JournalPersons(null, "4449"));
 			saved.WriteInXml();
+			FrogGlobals.lastCalledNum = "4449";
 			Assert.Contains("4449", App.Do("tab 0", "tab 2"));
 
 			App.Do("tab 0", "type PhoneTfx 4450", "tap CallBtn");
