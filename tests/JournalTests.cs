@@ -39,6 +39,7 @@ namespace CalreVik.Tests
 			saved.list.Add(new JournalPersons(null, "4449"));
 			saved.WriteInXml();
 			FrogGlobals.lastCalledNum = "4449";
+			UserSettings.Login = "nocontact";
 			Assert.Contains("4449", App.Do("tab 0", "tab 2"));
 
 			App.Do("tab 0", "type PhoneTfx 4450", "tap CallBtn");
