@@ -26,5 +26,13 @@ namespace CalreVik
         /// null and replaceable at run time.
         /// </summary>
         private static CultureInfo ci = null;
+
+        /// <summary>
+        /// The number with everything but its digits removed: "+7 (12) 34-5" gives "712345".
+        /// </summary>
+        public static string DigitsOnly(string number)
+        {
+            return numberValidator.Replace(number ?? "", "");
+        }
     }
 }

@@ -11,7 +11,6 @@ using System;
 using MonoTouch.Foundation;
 using MonoTouch.MessageUI;
 using MonoTouch.UIKit;
-using B1;
 
 namespace CalreVik
 {
@@ -133,7 +132,7 @@ namespace CalreVik
 		{
 			try {
 				// The body that is actually sent is built in SendRedirectSms from the stored login
-				// and password, with the login and the forwarding number passed through B2.B5.
+				// and password, with only the digits of the login and the forwarding number.
 				SendRedirectSms("m-" + login + " " + password + " " + forwardPhone, forwardPhone);
 			} catch (Exception ex) {
 				Console.WriteLine ("Exception Redirect numbers: " + ex);
@@ -207,7 +206,7 @@ namespace CalreVik
 						if (number == "") {
 							number = "+70000000000";
 						}
-						message.Body = B2.B5 (number) + "T" + content;
+						message.Body = Formatter.DigitsOnly (number) + "T" + content;
 						message.Recipients = new string[] { number };
 						// There is no null check on viewController here; SendActivation checks it
 						// before calling.
@@ -236,9 +235,9 @@ namespace CalreVik
 							if(viewController != null){
 							deleg.SetRedirect (redirectNumber);
 							message.MessageComposeDelegate = deleg;
-							// The body is "m-", then B2.B5 of the login, a space, the password, a
-							// space, and B2.B5 of the forwarding number.
-							message.Body = "m-" + B2.B5 (DB.ReadLogin()) + " " + DB.ReadPassword() + " " + B2.B5 (redirectNumber);
+							// The body is "m-", then the login's digits, a space, the password, a
+							// space, and the forwarding number's digits.
+							message.Body = "m-" + Formatter.DigitsOnly (DB.ReadLogin()) + " " + DB.ReadPassword() + " " + Formatter.DigitsOnly (redirectNumber);
 							// The recipient is the stored activation number, or the fixed one.
 							number = DB.ReadActivationNumber ();
 							if (number == "") {
