@@ -125,7 +125,7 @@ namespace CalreVik
 			var tab = ((AppDelegate)UIApplication.SharedApplication.Delegate).tab;
 			System.Action<object> OptionsWithPurchases = (state) =>
 			{
-				TwDialogViewController shopDia = new TwDialogViewController(UITableViewStyle.Grouped, null);
+				DialogViewController shopDia = new DialogViewController(UITableViewStyle.Grouped, null);
 				shopDia.Autorotate = true;
 				RootElement root = new RootElement("Магазин");
 				root.Add(new Section());

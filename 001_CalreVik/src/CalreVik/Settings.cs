@@ -135,7 +135,7 @@ namespace CalreVik
 		private void MakeInAppPurchases(object sender, EventArgs e)
 		{						
 			
-			TwDialogViewController shopDia = new TwDialogViewController(UITableViewStyle.Grouped, null);
+			DialogViewController shopDia = new DialogViewController(UITableViewStyle.Grouped, null);
 			shopDia.Autorotate = true;
 			RootElement root = new RootElement("Магазин");
 			root.Add(new Section());

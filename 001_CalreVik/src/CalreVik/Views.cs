@@ -1,12 +1,11 @@
 /*
- * Small views and helpers the screens use: the help screen's instruction images, the shop's
- * dialog controller and the keyboard notifications of the forwarding screen.
+ * Small views and helpers the screens use: the help screen's instruction images and the keyboard
+ * notifications of the forwarding screen.
  */
 using System;
 using System.Collections.Generic;
 using MonoTouch.Foundation;
 using MonoTouch.UIKit;
-using MonoTouch.Dialog;
 
 namespace CalreVik
 {
@@ -21,13 +20,6 @@ namespace CalreVik
 		public void ActionPerformed(string action)
 		{
 			Image = UIImage.FromFile("images/instructions_" + action.Trim() + ".png");
-		}
-	}
-
-	public class TwDialogViewController : DialogViewController
-	{
-		public TwDialogViewController(UITableViewStyle style, RootElement root) : base(style, root)
-		{
 		}
 	}
 
