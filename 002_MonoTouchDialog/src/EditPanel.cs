@@ -1,241 +1,177 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
-using System.Json;
-
-using MonoTouch;
-using MonoTouch.CoreAnimation;
-using MonoTouch.CoreGraphics;
-using MonoTouch.CoreImage;
 using MonoTouch.Foundation;
 using MonoTouch.UIKit;
+using MonoTouch.CoreGraphics;
+using System;
+using System.Drawing;
+using MonoTouch.CoreAnimation;
 
 namespace MonoTouch.Dialog
 {
-	//---------------------------
-	// EditPanelButton: A button on a EditPanel: these will handle detection and reporting on touch events
-	//
-	public class EditPanelButton : UIButton
-	{
-		public bool pressed = false;
-		public int btn_id = 0;
-		
-		public UIColor NormalColor;
-		public UIColor HighlightedColor;
-		public UIColor DisabledColor;
+    public class EditPanel : UIView
+    {
+        UIButton panelBackground;
+        EditPanelMultiButton panelButton;
+        float animationOffset;
 
-		Action<EditPanelButton> tappedHandler;
-		public event Action<EditPanelButton> Tapped{
-			add     { tappedHandler += value; }
-			remove  { tappedHandler -= value; }
-		}
-		
-		public EditPanelButton(RectangleF frame, int btn_id) : base(frame)
+        private string txt;
+        public string new_text;
+        public int btn_id;
+
+        public EditPanel (string txt, string [] text, string [] imgs)
+        {
+            AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
+            this.txt = txt;
+        }
+
+        /// <summary>
+        /// Raised when the user taps on a button.
+        /// </summary>
+        public event EventHandler<EditPanelEventArgs> Tapped;
+
+        public static bool IdiomIsPhone { get { return UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Phone; } }
+
+        /// <summary>
+        /// Scales are multiplied onto the current transform, not set. Each call compounds the
+        /// previous ones.
+        /// </summary>
+        void ReScale (UIView vw, float x, float y)
+        {
+            CGAffineTransform transform = vw.Transform;
+            transform.Scale (x, y);
+            vw.Transform = transform;
+        }
+
+        void RepositionY (UIView vw, float yDelta)
+        {
+            RectangleF newFrame = vw.Frame;
+            newFrame.Y += yDelta;
+            vw.Frame = newFrame;
+        }
+
+        /// <summary>
+        /// Show the panel within the specified view, offsetting its vertical position and giving it a translucent black background
+        /// over the whole parent view.
+        /// </summary>
+        public void ShowInView (UIView vw, float offset)
+        {
+            // The panel takes the host's full frame so the dimming background covers everything
+            // beneath it.
+            Frame = vw.Frame;
+            // Panel width leaves a 20-point margin on each side, and its height is W - 70. For a
+            // 320-wide host, W is 280 and the height is 210.
+            int W = (int) (Frame.Width-40);
+
+            animationOffset = offset;
+
+            // The background is a button so that any tap outside the panel hits it and cancels.
+            // The panel is added after it, so the panel sits on top and receives its own touches.
+            panelBackground = new UIButton (UIButtonType.Custom);
+            panelBackground.Frame = Frame;
+            panelBackground.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
+            panelBackground.BackgroundColor = UIColor.Black;
+            panelBackground.TouchUpInside += (sender, e)=> {
+                cancel ();
+            };
+
+            AddSubview (panelBackground);
+
+            int yref = 40;
+            int buth = W - 70;
+            RectangleF fr = new RectangleF (20f, yref, W, buth);
+
+            panelButton = new EditPanelMultiButton (fr, txt);
+            panelButton.NormalColor = UIColor.FromRGB (200, 200, 200);
+            panelButton.HighlightedColor = UIColor.Gray;
+            panelButton.DisabledColor = UIColor.Black;
+            AddSubview (panelButton);
+
+            vw.AddSubview (this);
+
+            panel_showanimate_step1 ();
+        }
+
+        void panel_showanimate_step1 ()
+        {
+            ReScale (panelButton, 0.5f, 0.5f);
+            panelBackground.Alpha = 0;
+            RepositionY (panelButton, animationOffset);
+
+            UIView.Animate (0.15, ()=> {
+                // step 1:
+                ReScale (panelButton, 2f, 2f);
+                panelBackground.Alpha = 0.6f;
+                RepositionY (panelButton, -animationOffset);
+            }, ()=> {
+            });
+        }
+
+		public void clicked(int id, string txt)
 		{
-			this.btn_id = btn_id;
-			
-			NormalColor = new UIColor(0.55f, 0.04f, 0.02f, 1.0f);
-			HighlightedColor = UIColor.Black;
-			DisabledColor = UIColor.Gray;
+			btn_id=id;
+            new_text = txt;
+            panel_hideanimate_step1();
 		}
 
-		public override bool Enabled {
-			get { return base.Enabled; }
-			set { base.Enabled = value; Superview.SetNeedsDisplay(); }
-		}
+        /// <summary>
+        /// Id 0 marks a dismissal by tapping outside. Button ids should be nonzero to stay
+        /// distinguishable from it.
+        /// </summary>
+        void cancel(){
+            btn_id = 0;
+            panel_hideanimate_step1();
+        }
 
-		public override bool BeginTracking (UITouch uitouch, UIEvent uievent)
-		{
-			Superview.SetNeedsDisplay();
-			pressed = true;
-			
-			return base.BeginTracking (uitouch, uievent);
-		}
-		
-		public override void EndTracking (UITouch uitouch, UIEvent uievent)
-		{
-			if(pressed)
-				if(Enabled)
-					if(tappedHandler != null)
-						tappedHandler(this);
-			
-			pressed = false;
-			Superview.SetNeedsDisplay();
-			
-			base.EndTracking (uitouch, uievent);
-		}
-		
-		public override bool ContinueTracking (UITouch uitouch, UIEvent uievent)
-		{
-			UITouch touch = uievent.AllTouches.AnyObject as UITouch;
-			if(Bounds.Contains(touch.LocationInView(this)))
-				pressed = true;
-			else
-				pressed = false;
-			
-			return base.ContinueTracking (uitouch, uievent);
-		}
-		
-	}
-	
-	//---------------------------
-	// Multibutton for EditPanel
-	//
-	public class EditPanelMultiButton : UIView
-	{
-		List<EditPanelButton> buttons = new List<EditPanelButton>();
-		bool pressed = false;
-		
-		public UIColor NormalColor;
-		public UIColor HighlightedColor;
-		public UIColor DisabledColor;
-		UITextView edit;
-		string txt;
-		
-		Action<EditPanelButton> tappedHandler;
-		public event Action<EditPanelButton> Tapped{
-			add     { tappedHandler += value; }
-			remove  { tappedHandler -= value; }
-		}
+        /// <summary>
+        /// A short 1.1× pop, then a 0.05 s pause before the shrink-away in step 2.
+        /// </summary>
+        void panel_hideanimate_step1 ()
+        {
+            UIView.Animate (0.05, ()=> {
+                ReScale (panelButton, 1.1f, 1.1f);
+            }, ()=> {
+                NSTimer.CreateScheduledTimer (0.05, ()=> {
+                    panel_hideanimate_step2 ();
+                });
+            });
+        }
 
-		public EditPanelMultiButton (RectangleF frame, string txt) : base(frame)
-		{
-			NormalColor = new UIColor(0.55f, 0.04f, 0.02f, 1.0f);
-			HighlightedColor = UIColor.Black;
-			DisabledColor = UIColor.Gray;
-			
-			AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleTopMargin | UIViewAutoresizing.FlexibleBottomMargin;
-			
-			Layer.CornerRadius = 14;
-			Layer.MasksToBounds = true;
+        void panel_hideanimate_step2 ()
+        {
+            UIView.Animate (0.15, ()=> {
+                panelBackground.Alpha = 0.1f;
+                // Compounded with the earlier 1.1, this ends at 0.11 of full size.
+                ReScale (panelButton, 0.1f, 0.1f);
+                RepositionY (panelButton, animationOffset);
+            }, ()=> {
+                panelBackground.RemoveFromSuperview ();
+                (panelButton).RemoveFromSuperview ();
+                RemoveFromSuperview ();
+                // The event fires only after the panel has left the view hierarchy.
+                NSTimer.CreateScheduledTimer (0.05, ()=> {
+                    report_tap ();
+                });
+            });
+        }
 
-			RectangleF f =  frame.Inset(4, 4);
-			
-			float bw = (f.Width / 3);
-			
-			// Only ids 7 to 9, the bottom row, are created. They are never added as subviews, so
-			// they take no touches and Draw's highlight loop never finds one pressed.
-			for(int i = 6; i < 9; i++){
-				EditPanelButton b = new EditPanelButton(new RectangleF(4 + (i % 3) * bw, 4 + (i / 3) * bw , bw, bw), i + 1);
-				b.Tapped += (o) => {
-					EditPanel p = Superview as EditPanel;
-					// This passes the current text along with the button id; it relies on the
-					// parent being an EditPanel.
-					p.clicked(o.btn_id, edit.Text);
-				};
-				buttons.Add(b);
+        void report_tap ()
+        {
+            if (Tapped == null) {
+                return;
+                }
 
-			}
-			
-			// Edit TextBox
-			RectangleF g = Bounds;
-			// The text box covers the whole bounds, which hides the drawn face beneath it.
-			g.Height = g.Height;
-			edit = new UITextView (g);
-			edit.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
-			edit.Font = UIFont.SystemFontOfSize(16.0f);
-			edit.ReturnKeyType = UIReturnKeyType.Done;
-			
-			// A UITextView has no submit action, so a typed Return shows up as a newline. It is
-			// stripped and the text is sent up with id -1.
-			edit.Changed += (object o, EventArgs e) => {
-				string s = edit.Text;
-				// Any newline counts as submit, including one that arrives in pasted text, and all
-				// newlines are removed before the text is passed on.
-				if(s.Contains("\n"))
-				{
-					// GO
-					edit.Text = s.Replace("\n", "");
-					// This needs an EditPanel parent by this time; otherwise p is null and the
-					// call throws.
-					EditPanel p = Superview as EditPanel;
-					p.clicked(-1, edit.Text);
-					edit.ResignFirstResponder();
-				}		
-			};
-			// The starting text is set before the Changed handler can see a Superview. A newline
-			// in txt is left in place, because a change made in code may not raise Changed.
-			edit.Text = txt;
-			AddSubview(edit);
-			// The keyboard is asked for at once, even before the view is attached to a window.
-			edit.BecomeFirstResponder();
+            Tapped (this, new EditPanelEventArgs (btn_id));
+        }
+    }
 
-		}
-		
+    public class EditPanelEventArgs : EventArgs
+    {
+        readonly int _btn_id;
 
-		public override void Draw (RectangleF rect)
-		{
-			CGContext c = UIGraphics.GetCurrentContext();
-			
-			RectangleF b = Bounds;
-			UIColor color = NormalColor;
-			float alpha = 1.0f;
-				
-			CGPath p = GraphicsUtil.MakeRoundedRectPath((b), 14);
-			c.AddPath(p);
-			c.Clip();
-			
-			
-			using(CGColorSpace cs = CGColorSpace.CreateDeviceRGB()){
-				PointF midTop = new PointF(b.GetMidX(), 0);
-				PointF midCntr = new PointF(b.GetMidX(), b.GetMidY());
-				PointF midBot = new PointF(b.GetMidX(), b.GetMaxY());
-				
-				// Outer gradiant
-				using(CGGradient g = new CGGradient(cs, new float[]{0.23f, 0.23f, 0.23f, alpha,  0.47f, 0.47f, 0.47f, alpha}, new float[]{0f, 1f})){
-					c.DrawLinearGradient(g, midTop, midBot, 0);
-				}
-				
-				p = GraphicsUtil.MakeRoundedRectPath((b.Inset(1, 1)), 13);
-				c.AddPath(p);
-				c.Clip();
-				
-				// Inner Gradient
-				using(CGGradient g = new CGGradient(cs, new float[]{0.05f, 0.05f, 0.05f, alpha,  0.15f, 0.15f, 0.15f, alpha}, new float[]{0f, 1f})){
-					c.DrawLinearGradient(g, midTop, midBot, 0);
-				}
-				
-				RectangleF f = b.Inset(4, 4);
-				p = GraphicsUtil.MakeRoundedRectPath(f, 10);
-				c.AddPath(p);
-				
-				c.Clip();
-				
-				color.SetFill();
-				c.FillRect(f);
+        public EditPanelEventArgs (int btn_id)
+        {
+            _btn_id = btn_id;
+        }
 
-				c.SaveState();
-				
-				foreach(EditPanelButton btn in buttons){
-					if(!btn.pressed || !btn.Enabled)
-						continue;
-					
-					HighlightedColor.SetFill();
-					c.FillRect(btn.Frame);					
-				}
-				HighlightedColor.SetFill();
-				
-				
-				float bw = (b.Width / 3);
-				GraphicsUtil.FillRoundedRect(c, new RectangleF(b.Left, b.Y + (bw * 1), b.Width, 1), 0);
-				GraphicsUtil.FillRoundedRect(c, new RectangleF(b.Left, b.Y + (bw * 2) - 1, b.Width, 1), 0);
-				GraphicsUtil.FillRoundedRect(c, new RectangleF(b.Left + (bw * 1), b.Y, 1, b.Height), 0);
-				GraphicsUtil.FillRoundedRect(c, new RectangleF(b.Left + (bw * 2) - 1, b.Y, 1, b.Height), 0);
-				
-				c.RestoreState();
-				
-				//
-				// Stroke around the outside
-				//
-				c.SetLineWidth(2);
-				c.AddPath(p);
-				c.ReplacePathWithStrokedPath();
-				c.Clip();
-				using(CGGradient g = new CGGradient(cs, new float[]{1f, 1f, 1f, 0.5f,  0.5f, 0.5f, 0.5f, 0.5f}, new float[]{0f, 1f})){
-					c.DrawLinearGradient(g, midTop, midBot, 0);
-				}				
-			}
-		}
-	}
+        public int ButtonId { get { return _btn_id; } }
+    }
 }
