@@ -144,7 +144,7 @@ namespace MonoTouch.Dialog
                 RepositionY (panelButton, animationOffset);
             }, ()=> {
                 panelBackground.RemoveFromSuperview ();
-                (panelButton).RemoveFromSuperview ();
+                panelButton.RemoveFromSuperview ();
                 RemoveFromSuperview ();
                 // The event fires only after the panel has left the view hierarchy.
                 NSTimer.CreateScheduledTimer (0.05, ()=> {

@@ -131,7 +131,6 @@ namespace MonoTouch.Dialog
 			// Edit TextBox
 			RectangleF g = Bounds;
 			// The text box covers the whole bounds, which hides the drawn face beneath it.
-			g.Height = g.Height;
 			edit = new UITextView (g);
 			edit.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
 			edit.Font = UIFont.SystemFontOfSize(16.0f);

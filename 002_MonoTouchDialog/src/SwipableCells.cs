@@ -144,7 +144,7 @@ namespace MonoTouch.Dialog
 			});
 			Console.WriteLine ("PAN4 Created");
 			vw.AddGestureRecognizer (gesture);
-			pan4 = gesture;
+			panGesture = gesture;
 		}
 		
 		protected void HandlePan (UIPanGestureRecognizer gesture, UIView vw)
@@ -190,7 +190,7 @@ namespace MonoTouch.Dialog
 		PointF panVelocity;
 		PointF touchStart;
 		public bool swiping = false;
-		UIPanGestureRecognizer pan4;
+		UIPanGestureRecognizer panGesture;
 
 		float SwipePosn (PointF pt, PointF start)
 		{
@@ -210,7 +210,7 @@ namespace MonoTouch.Dialog
 			});
 			vw.AddGestureRecognizer (gesture);
 			gesture.Enabled = true;
-			tap4 = gesture;
+			tapGesture = gesture;
 		}
 		
 		protected void HandleTap (UITapGestureRecognizer gesture)
@@ -433,7 +433,7 @@ namespace MonoTouch.Dialog
 			return offset;
 		}
 		
-		UITapGestureRecognizer tap4;
+		UITapGestureRecognizer tapGesture;
 		
 		
 		public static bool inplace_editing ()
