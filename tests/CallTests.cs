@@ -24,7 +24,7 @@ namespace CalreVik.Tests
 		[Fact]
 		public void KeysTypeTheirTitlesAndTheCallKeyCallsThroughTheService()
 		{
-			FrogGlobals.RedirecttInternet = false;
+			FrogGlobals.UseOnlySms = false;
 			UserSettings.Login = "dial";
 			App.Do("tab 0");
 			Field.Text = "";
@@ -76,7 +76,7 @@ namespace CalreVik.Tests
 		[Fact]
 		public void TooLittleMoneyShowsTheDialogWhosePayButtonOpensTheShop()
 		{
-			FrogGlobals.RedirecttInternet = false;
+			FrogGlobals.UseOnlySms = false;
 			for (int i = 0; i < 4; i++)
 			{
 				Dial("poor", "555");
@@ -103,7 +103,7 @@ namespace CalreVik.Tests
 		[Fact]
 		public void WithTheSmsSwitchOnTheCallGoesAsAnSms()
 		{
-			FrogGlobals.RedirecttInternet = true;
+			FrogGlobals.UseOnlySms = true;
 			try
 			{
 				Dial("sms", "777");
@@ -113,7 +113,7 @@ namespace CalreVik.Tests
 			finally
 			{
 				App.Do("cancel");
-				FrogGlobals.RedirecttInternet = false;
+				FrogGlobals.UseOnlySms = false;
 			}
 		}
 	}

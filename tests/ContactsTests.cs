@@ -14,7 +14,7 @@ namespace CalreVik.Tests
 			File.WriteAllLines(file, new[] { "Иван;Петров;111", "Анна;Бельская;222,333" }.Concat(more));
 			Environment.SetEnvironmentVariable("CALREVIK_CONTACTS", file);
 			UserSettings.Login = "contacts";
-			FrogGlobals.RedirecttInternet = false;
+			FrogGlobals.UseOnlySms = false;
 			App.Do("tab 1");
 			App.Show<AdressBookViewController>(1).EnteredForeground();
 			return App.Do("type searchBar ");

@@ -9,7 +9,7 @@ namespace CalreVik.Tests
 		[Fact]
 		public void PlacedCallsShowAsRowsAndARowTapCallsAgain()
 		{
-			FrogGlobals.RedirecttInternet = false;
+			FrogGlobals.UseOnlySms = false;
 			UserSettings.Login = "journal";
 			// Before any call the last row has no number: its tap places no call and the journal still shows.
 			FrogGlobals.lastCalledNum = "";
@@ -34,7 +34,7 @@ namespace CalreVik.Tests
 		[Fact]
 		public void ASavedCallWithoutAContactShowsAndLaterCallsAreStillSaved()
 		{
-			FrogGlobals.RedirecttInternet = false;
+			FrogGlobals.UseOnlySms = false;
 			var saved = new XmlHelper();
 			saved.list.Add(new JournalPersons(null, "4449"));
 			saved.WriteInXml();

@@ -9,14 +9,14 @@ namespace CalreVik.Tests
 		[Fact]
 		public void TheSmsSwitchIsStoredAcrossARestart()
 		{
-			FrogGlobals.RedirecttInternet = false;
+			FrogGlobals.UseOnlySms = false;
 			Assert.Contains("Заменить интернет на Sms | on", App.Do("tab 3", "tap Заменить интернет на Sms"));
 
 			NSUserDefaults.ResetStandardUserDefaults();
 			UserSettings.Load();
 
-			Assert.True(FrogGlobals.RedirecttInternet);
-			FrogGlobals.RedirecttInternet = false;
+			Assert.True(FrogGlobals.UseOnlySms);
+			FrogGlobals.UseOnlySms = false;
 		}
 
 		[Fact]

@@ -1,7 +1,7 @@
 /*
  * Shows the about screen: a scrolling page of labels and contact buttons that hand phone and web
  * links to the system through OpenUrl. ViewDidLoad sets the scroll area and fonts and attaches the
- * button handlers. Both the logo and web buttons open the same site. AnimateF shifts the view up
+ * button handlers. Both the logo and web buttons open the same site. AnimateField shifts the view up
  * while the keyboard is visible and back down when it hides.
  */
 using System;
@@ -131,27 +131,27 @@ namespace CalreVik
 		#region NotificationsCenter
 		void WillShow (object a, EventArgs c)
 		{
-			AnimateF (true);
+			AnimateField (true);
 		} 
 		
 		void WillHide (object a, EventArgs c)
 		{
-			AnimateF (false);
+			AnimateField (false);
 		}
 		
 		/// <summary>
 		/// Works like the keyboard shift on the forwarding screen, but moves the view up 116 points
 		/// instead of 120, over 0.3 seconds, to a fixed 320x460 frame.
 		/// </summary>
-		void AnimateF (bool state)
+		void AnimateField (bool state)
 		{
 			UIView.BeginAnimations (null);
 			UIView.SetAnimationDuration (0.30);
 			
 			if (state) {
-				View.Frame = new RectangleF (0, (int)-116, 320, (int)460);				
+				View.Frame = new RectangleF (0, -116, 320, 460);				
 			} else {
-				View.Frame = new RectangleF (0, (int)0, 320, (int)460);	
+				View.Frame = new RectangleF (0, 0, 320, 460);	
 			}
 
 			UIView.CommitAnimations ();

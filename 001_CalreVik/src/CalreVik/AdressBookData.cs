@@ -25,7 +25,7 @@ namespace CalreVik
 		public void RefreshData()
 		{
 			names = new List<string>();
-			XMLHelper helper = new XMLHelper();
+			ContactList helper = new ContactList();
 			var en = new ABAddressBook().GetPeople().AsEnumerable().GetEnumerator();
 			while (en.MoveNext())
 			{
@@ -47,19 +47,17 @@ namespace CalreVik
             names = helper.GetNames();
 			
 			// seceond version of making sections. I made my own. It is faster and requires less memory, but it is little complecated
-			IEnumerable<string> files = names;
-				
 			// A section starts wherever a name does not begin with the current section's letter.
 			// For the ordered names Alex Cole, Anna Bell, Boris Dunn this counts 2 sections, A and
 			// B.
-			string ss = "";
+			string letter = "";
 			int count = 0; 
-			foreach (var file in files) 
+			foreach (var name in names) 
 			{
-				if (ss.Length == 0 || !file.StartsWith(ss))
+				if (letter.Length == 0 || !name.StartsWith(letter))
 				{
 					count++;
-					ss = file[0].ToString();
+					letter = name[0].ToString();
 				}
 			}
 			
@@ -69,15 +67,15 @@ namespace CalreVik
 			// The filtered list starts as a full copy of names, so with no search every name is
 			// shown.
 			filtredNames.AddRange(names);
-			ss = "";
+			letter = "";
 			int k = 0;
 			int n = 0;
-			foreach (var elem in files)
+			foreach (var elem in names)
 			{
-				if (ss.Length == 0 || !elem.StartsWith(ss))
+				if (letter.Length == 0 || !elem.StartsWith(letter))
 				{
 					sectionList[k] = elem[0].ToString();
-					ss = sectionList[k];
+					letter = sectionList[k];
 					k++;
 				}
 				
@@ -91,11 +89,11 @@ namespace CalreVik
 				
 				sectionElements[k-1].Add(person);
 			}
-			journal = helper.list;
+			contacts = helper.list;
 		}
 		
 		
-		public List<ContactItem> journal;
+		public List<ContactItem> contacts;
         private PhoneChooser phoneChooser;
 
         private string[] sectionList;            // names of the section in the adress book. ex.: A, B, C, D, #
@@ -171,17 +169,17 @@ internal class MySearchResultsSource : UITableViewSource
     }
 
     public event PersonSelectedHandler PersonSelected;
-    public List<ContactItem> filteredJournal;
+    public List<ContactItem> filteredContacts;
     private PhoneChooser phoneChooser;
 
     public override int RowsInSection(UITableView tableview, int section)
     {
-        return filteredJournal == null ? 0 : filteredJournal.Count;
+        return filteredContacts == null ? 0 : filteredContacts.Count;
     }
 
     public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
     {
-        ContactItem person = filteredJournal[indexPath.Row];
+        ContactItem person = filteredContacts[indexPath.Row];
         var cell = new UITableViewCell(UITableViewCellStyle.Default, "found");
         cell.TextLabel.Text = person.firstName + " " + person.lastName;
         return cell;
@@ -193,7 +191,7 @@ internal class MySearchResultsSource : UITableViewSource
     /// </summary>
     public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
     {
-        ContactItem person = filteredJournal[indexPath.Row];
+        ContactItem person = filteredContacts[indexPath.Row];
         if (person.phoneNumbers.Length < 2)
         {
             string phone_num = person.phoneNumbers.FirstOrDefault();

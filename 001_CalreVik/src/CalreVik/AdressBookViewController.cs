@@ -53,7 +53,7 @@ namespace CalreVik
 				else
 				{
 					var results = new MySearchResultsSource();
-					results.filteredJournal = abData.journal.FindAll(c => (c.firstName + " " + c.lastName).IndexOf(e.SearchText, StringComparison.CurrentCultureIgnoreCase) >= 0);
+					results.filteredContacts = abData.contacts.FindAll(c => (c.firstName + " " + c.lastName).IndexOf(e.SearchText, StringComparison.CurrentCultureIgnoreCase) >= 0);
 					results.PersonSelected += (person, phoneNumber) => Settings.Call(person, phoneNumber);
 					_contactsTable.Source = results;
 				}
@@ -63,20 +63,20 @@ namespace CalreVik
 
 		private void ShowRateThisDialog()
 		{
-        	UIAlertView mealert = new UIAlertView();
-        	mealert.Title = "Оцените приложение";
-			mealert.AddButton("Конечно");
-			mealert.AddButton("Нет, спасибо");
-			mealert.AddButton("Напомнить позже");
-        	mealert.Message = "Если вам нравится Damn Frog, оцените приложение на Applestore. Это очень поможет в продвижении приложения";
+        	UIAlertView alert = new UIAlertView();
+        	alert.Title = "Оцените приложение";
+			alert.AddButton("Конечно");
+			alert.AddButton("Нет, спасибо");
+			alert.AddButton("Напомнить позже");
+        	alert.Message = "Если вам нравится Damn Frog, оцените приложение на Applestore. Это очень поможет в продвижении приложения";
 			Settings.WasAsked = true;
-			mealert.Clicked += (sender, e) => {
+			alert.Clicked += (sender, e) => {
 				if (e.ButtonIndex == 0)
 					UIApplication.SharedApplication.OpenUrl(new NSUrl(RateUrl));
 				else if (e.ButtonIndex == 2)
 					Settings.WasAsked = false;
 			};
-        	mealert.Show();
+        	alert.Show();
 		
 		}
 
@@ -98,9 +98,7 @@ namespace CalreVik
 			}
 			FrogGlobals.Journal[0] = jp; 
 			
-			var myGlobs = new FrogGlobals();
-			var root = myGlobs.SaveFrog();
-			XmlHelper helper = root.XmlHelper; 
+			XmlHelper helper = new FrogGlobals().SaveFrog().XmlHelper;
 			// Only the first saved entry with this contact id is replaced (entries without a contact
 			// are kept); the list is then sorted by date and cut to its first 10 entries.
 			int idx = helper.list.FindIndex(el => el.ContactItem != null && person != null && el.ContactItem.id == person.id);

@@ -246,7 +246,7 @@ namespace CalreVik
 				Settings.isInPurchaseProcess = false;
 		}
 
-		private void HandleDidPhoneCall (object sender, UIButtonEventArgs e)
+		private void HandleCountryChangedClicked (object sender, UIButtonEventArgs e)
 		{
 			if (countryChangedAV.ButtonTitle(e.ButtonIndex) == "OK")
 			{

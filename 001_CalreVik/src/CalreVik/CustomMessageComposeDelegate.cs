@@ -67,7 +67,7 @@ namespace CalreVik
 		/// SendSIDRequest queues this delegate, which runs SmsSender.SendActivation(true) on a
 		/// thread-pool thread.
 		/// </summary>
-		static WaitCallback checkSid = delegate(object asd) {
+		static WaitCallback checkSid = delegate(object state) {
 			SmsSender.SendActivation(true);
 		};
 		
@@ -81,8 +81,7 @@ namespace CalreVik
 			if (result == MessageComposeResult.Cancelled) {
 				// On cancel, ViewWillAppear is called again on the window's root controller so it
 				// can restore its state for appearing.
-				var coach = UIApplication.SharedApplication.Delegate.Window.RootViewController;
-				coach.ViewWillAppear(true);
+				UIApplication.SharedApplication.Delegate.Window.RootViewController.ViewWillAppear(true);
 			} else if (result == MessageComposeResult.Failed) {
 			} else {
 				Console.WriteLine ("Message succeed");

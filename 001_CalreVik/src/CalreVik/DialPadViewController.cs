@@ -33,7 +33,7 @@ namespace CalreVik
 		}    
 		
 		
-		private ContactItem temp;
+		private ContactItem typedContact;
 		
 
 		private void SetPicturesToButtons()
@@ -154,8 +154,8 @@ namespace CalreVik
 			int id = 0;
 			foreach (char c in number)
 				id = unchecked(id * 31 + c);
-			temp = new ContactItem("", "", new string[] { number }, id);
-			Settings.Call(temp, number);
+			typedContact = new ContactItem("", "", new string[] { number }, id);
+			Settings.Call(typedContact, number);
 		}
 		
 		#region Work on outlets

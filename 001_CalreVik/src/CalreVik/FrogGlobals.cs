@@ -28,7 +28,7 @@ namespace CalreVik
 		};
 
 		// True when calls go as SMS instead of over the internet.
-		public static bool RedirecttInternet
+		public static bool UseOnlySms
 		{
 			get { return UserSettings.UseOnlySms; }
 			set { UserSettings.UseOnlySms = value; UserSettings.Save(); }
@@ -71,7 +71,7 @@ namespace CalreVik
 		public static void Redirect()
 		{
 			CountPressingButton++;
-			if (RedirecttInternet)
+			if (UseOnlySms)
 			{
 				SmsSender.RegisterView(UIApplication.SharedApplication.KeyWindow.RootViewController);
 				SmsSender.Call(lastCalledNum, UserSettings.CurrentNumber, UserSettings.Login, UserSettings.Password);

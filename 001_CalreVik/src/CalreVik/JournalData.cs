@@ -35,8 +35,7 @@ namespace CalreVik
 			XmlHelper helper = new XmlHelper();
 			JournalPersons tempPerson;
 			
-			tempJournal = new List<JournalPersons>();
-			tempJournal = tempJournal.Concat(helper.list).ToList();
+			tempJournal = helper.list.ToList();
 			// The distance is the smaller Levenshtein distance to phoneNumbers[0] and [1] (the
 			// first alone for a contact with one number, the called number for an entry without a
 			// contact); the five smallest are kept.

@@ -15,7 +15,7 @@ namespace CalreVik
 
     public class PhoneChooser
     {
-        private string numb;
+        private string chosenNumber;
 		/// <summary>
 		/// Has the PhoneSelected event's delegate type; because that event has explicit accessors,
 		/// raising it has to go through a field like this.
@@ -53,8 +53,8 @@ namespace CalreVik
             sheet.Clicked += (sender, e) => {
                 if (e.ButtonIndex == sheet.CancelButtonIndex)
                     return;
-                numb = number[e.ButtonIndex];
-                selected(numb);
+                chosenNumber = number[e.ButtonIndex];
+                selected(chosenNumber);
             };
             sheet.ShowInView(UIApplication.SharedApplication.KeyWindow);
         }

@@ -20,9 +20,9 @@ namespace CalreVik
 	public class RedirectViewController : UIViewController
 	{
 		/// <summary>
-		/// Set by SetKeyboadrdPos to the point 216 points above the view's bottom edge.
+		/// Set by SetKeyboardPos to the point 216 points above the view's bottom edge.
 		/// </summary>
-		PointF keyboadrdPos;
+		PointF keyboardPos;
 		UIView dummyView;
 		HelpViewController helpVC;
 		string toNumber;
@@ -91,7 +91,7 @@ namespace CalreVik
 						toNumber = DB.ReadRedirectNumber();
 						// When the entered number equals toNumber, no SMS is composed; the flag is
 						// saved and the help screen is presented instead.
-						if(toNumber == toNumberTbx.Text.ToString()){
+						if(toNumber == toNumberTbx.Text){
 							DB.SaveFlag(true);
 							helpVC = new HelpViewController();
 							this.PresentViewController( helpVC, true, null);
@@ -101,7 +101,7 @@ namespace CalreVik
 							// is set. It also resets SmsSender's current person to an empty
 							// ContactItem.
 							SmsSender.RegisterView( this );
-							SmsSender.RedirectNumber( DB.ReadLogin(), DB.ReadPassword(), toNumberTbx.Text.ToString() );
+							SmsSender.RedirectNumber( DB.ReadLogin(), DB.ReadPassword(), toNumberTbx.Text );
 						}
 					} else {
 						SmsSender.RegisterView( this );
@@ -181,20 +181,20 @@ namespace CalreVik
 			UIView.SetAnimationDuration(0.30);
 			
 			if(state){
-				View.Frame = new Rectangle(0, (int)-120, 320, (int)460);	
+				View.Frame = new Rectangle(0, -120, 320, 460);	
 			}
 			else{
-				View.Frame = new Rectangle(0, (int)0, 320, (int)460);	
+				View.Frame = new Rectangle(0, 0, 320, 460);	
 			}
 			
 			UIView.CommitAnimations();
 		}
 		
-		void SetKeyboadrdPos(object obj)
+		void SetKeyboardPos(object obj)
 		{
 			// 216 is the same height used for dummyView; for example, a view bottom of 460 gives a
 			// y of 244.
-			keyboadrdPos = new PointF(0, View.Frame.Bottom - 216);
+			keyboardPos = new PointF(0, View.Frame.Bottom - 216);
 			
 		}
 		
@@ -206,7 +206,7 @@ namespace CalreVik
 		{
 			UIView.BeginAnimations(null);
 			UIView.SetAnimationDuration(0.30);
-			View.Frame = new Rectangle(0, (int)0, 320, (int)460);
+			View.Frame = new Rectangle(0, 0, 320, 460);
 			UIView.CommitAnimations();
 		}
 		#endregion

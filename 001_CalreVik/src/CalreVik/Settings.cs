@@ -38,9 +38,9 @@ namespace CalreVik
 		{
 			base.ViewDidLoad();
 			
-			// The switch starts from the stored FrogGlobals.RedirecttInternet value, so the form
+			// The switch starts from the stored FrogGlobals.UseOnlySms value, so the form
 			// shows the current setting each time the view loads.
-			useSms = new BooleanElement ("Заменить интернет на Sms", FrogGlobals.RedirecttInternet);
+			useSms = new BooleanElement ("Заменить интернет на Sms", FrogGlobals.UseOnlySms);
 			
 			Redirect = new StyledStringElement ("Настройки редиректа", () => {
 				RedirectSettings();
@@ -50,7 +50,7 @@ namespace CalreVik
 			useSms.ValueChanged += (sender, e) => {
 				// ставим класс в стандартны вид
 				FrogGlobals.SetSystemFrogSettings();
-				FrogGlobals.RedirecttInternet = ((BooleanElement)sender).Value;
+				FrogGlobals.UseOnlySms = ((BooleanElement)sender).Value;
 			};
 		
 			about = new StyledStringElement ("О разработчиках", () => {
@@ -117,7 +117,7 @@ namespace CalreVik
 		{
 			// ставим класс в стандартны вид
 			FrogGlobals.SetSystemFrogSettings();
-			FrogGlobals.RedirecttInternet = ((UISwitch)sender).On;
+			FrogGlobals.UseOnlySms = ((UISwitch)sender).On;
 		}
 		
 		private void RedirectSettings()
@@ -169,7 +169,7 @@ namespace CalreVik
 			shopDia.NavigationItem.SetRightBarButtonItem( new UIBarButtonItem(UIBarButtonSystemItem.Cancel, (obj, ev) => {
 				nav4.DismissModalViewControllerAnimated(true);
 			}), false);
-			((UINavigationController)NavigationController).PushViewController(shopDia, false);
+			NavigationController.PushViewController(shopDia, false);
 			NavigationController.PresentModalViewController(nav4, false);
 		}
 		

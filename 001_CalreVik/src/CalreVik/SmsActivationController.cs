@@ -109,8 +109,7 @@ namespace CalreVik
 		
 		private void HandleHttpRequestSenderRecivedSID (string SID)
 		{
-			UIDevice dev = UIDevice.CurrentDevice;
-  			string deviceUDID = dev.UniqueIdentifier;
+			string deviceUDID = UIDevice.CurrentDevice.UniqueIdentifier;
 
 
 			// A null or empty SID counts as failure and resets recivedSID, so the next press sends

@@ -43,7 +43,7 @@ namespace CalreVik
 	}
 
 	// The contacts read from the address book.
-	public class XMLHelper
+	public class ContactList
 	{
 		public List<ContactItem> list = new List<ContactItem>();
 
