@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Job 7: the activation SMS, then the SID from the service.
+	// The activation SMS, then the SID from the service.
 	public class ActivationTests
 	{
 		// A fresh activation screen in tab 4, its request SMS sent.

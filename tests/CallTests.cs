@@ -4,7 +4,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Jobs 2 and 5: the dial pad places a call over the service, or as an SMS.
+	// The dial pad places a call over the service, or as an SMS.
 	public class CallTests
 	{
 		static UITextField Field

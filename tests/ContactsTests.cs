@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Job 3: the device's contacts in letter sections, called with a tap.
+	// The device's contacts in letter sections, called with a tap.
 	public class ContactsTests
 	{
 		static string ShowContacts(params string[] more)

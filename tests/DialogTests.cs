@@ -8,7 +8,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Jobs 11-13: the controls of the MonoTouch.Dialog library.
+	// The controls of the MonoTouch.Dialog library.
 	public class DialogTests : UIViewController, IDidSwipe2
 	{
 		readonly List<int> reports = new List<int>();

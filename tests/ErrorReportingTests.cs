@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Job 10: the error reporter.
+	// The error reporter.
 	public class ErrorReportingTests
 	{
 		// A storage the test can look into.
@@ -53,7 +53,7 @@ namespace CalreVik.Tests
 		}
 
 		[Fact]
-		public void AJobFailureOfflineIsSavedAndSentAtTheNextInit()
+		public void ARequestFailureOfflineIsSavedAndSentAtTheNextInit()
 		{
 			var launched = App.Tab;
 			var storage = new Storage();

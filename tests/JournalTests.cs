@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Job 4: the recent calls, and a row tap that calls again.
+	// The recent calls, and a row tap that calls again.
 	public class JournalTests
 	{
 		[Fact]

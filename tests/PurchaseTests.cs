@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Job 9: the shop and the in-app purchase.
+	// The shop and the in-app purchase.
 	public class PurchaseTests
 	{
 		[Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalreVik.Tests
 {
-	// Jobs 6 and 8: the settings screen, About developers and call forwarding.
+	// The settings screen, About developers and call forwarding.
 	public class SettingsTests
 	{
 		[Fact]
