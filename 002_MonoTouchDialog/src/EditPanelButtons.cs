@@ -178,7 +178,6 @@ namespace MonoTouch.Dialog
 			
 			using(CGColorSpace cs = CGColorSpace.CreateDeviceRGB()){
 				PointF midTop = new PointF(b.GetMidX(), 0);
-				PointF midCntr = new PointF(b.GetMidX(), b.GetMidY());
 				PointF midBot = new PointF(b.GetMidX(), b.GetMaxY());
 				
 				// Outer gradiant

@@ -159,7 +159,6 @@ namespace MonoTouch.Dialog
 			
 			using(CGColorSpace cs = CGColorSpace.CreateDeviceRGB()){
 				PointF midTop = new PointF(b.GetMidX(), 0);
-				PointF midCntr = new PointF(b.GetMidX(), b.GetMidY());
 				PointF midBot = new PointF(b.GetMidX(), b.GetMaxY());
 				
 				// Outer gradiant
@@ -316,8 +315,6 @@ namespace MonoTouch.Dialog
 			// The grid is square with 20 points of margin on each side. On a 320-wide view that
 			// gives sidelen 280, centred vertically and then raised by 50.
 			sidelen = (int) (Frame.Width - 40);
-			int playheadwidth = sidelen;
-			int playheadheight = sidelen / 3;
 
 			
 			panelButton = new GlassPanelMultiButton(new RectangleF(20, (Frame.Height - sidelen) / 2 - positionOffset, sidelen, sidelen));

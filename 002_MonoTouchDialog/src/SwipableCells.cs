@@ -106,8 +106,7 @@ namespace MonoTouch.Dialog
 		{
 			var dt = Superview as DragTableView;
 			if (dt == null) return null;
-			var vc = dt.consumer as UIViewController;
-			return vc;
+			return dt.consumer as UIViewController;
 		}
 
 
@@ -507,8 +506,7 @@ namespace MonoTouch.Dialog
 		{
 			var tv = Superview as UITableView;
 			var rect = inView.ConvertRectFromView (this.Frame, this.Superview);
-			var p = rect.GetMidY () - tv.ContentOffset.Y - inView.Frame.GetMidY () + 22f + 10;
-			return p;
+			return rect.GetMidY () - tv.ContentOffset.Y - inView.Frame.GetMidY () + 22f + 10;
 		}
 	}
 

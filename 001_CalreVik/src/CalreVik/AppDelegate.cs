@@ -149,15 +149,15 @@ namespace CalreVik
 				// controller is presented modally over the tab bar; Cancel dismisses that modal
 				// from the tab bar controller.
 				UIViewController expander = new UIViewController();
-				var nav4 = new UINavigationController(expander);									
+				var modalNav = new UINavigationController(expander);									
 				Settings.isInPurchaseProcess = true;
-				nav4.SetNavigationBarHidden(true, false);
-				nav4.View.Hidden = true;
+				modalNav.SetNavigationBarHidden(true, false);
+				modalNav.View.Hidden = true;
 				shopDia.NavigationItem.SetRightBarButtonItem( new UIBarButtonItem(UIBarButtonSystemItem.Cancel, (obj, ev) => {
 					tab.DismissModalViewControllerAnimated(true);
 				}), false);
 				((UINavigationController)tab.SelectedViewController).PushViewController(shopDia, false);
-				tab.PresentModalViewController(nav4, false);
+				tab.PresentModalViewController(modalNav, false);
 			};
 
 			if (Settings.Purchase(1, () => OptionsWithPurchases(null)))

@@ -55,8 +55,7 @@ namespace CalreVik
 		
 		private void SetActionsToButtons()
 		{
-			// The delete handlers capture i and timer, so these are shared across presses.
-			int i = 0;
+			// The delete handlers capture timer, so it is shared across presses.
 			NSTimer timer = null;
 			
 			this._oneBtn.TouchUpInside += (sender, e) => {
@@ -117,14 +116,11 @@ namespace CalreVik
 			// one second rather than on touch. With 123 held, the field reads 12, then 1, then
 			// empty, and the next tick invalidates the timer.
 			this._deleteBtn.TouchDown += (sender, e) => {
-				i = 2;
-				
 				// The callback invalidates its own timer, not a newer one in the shared variable.
 				NSTimer own = null;
 				own = timer = NSTimer.CreateRepeatingScheduledTimer(1, () => {
 					if (_phoneTfx.Text.Length > 0) {
 						_phoneTfx.Text = _phoneTfx.Text.Remove(_phoneTfx.Text.Length - 1, 1);
-						i+=2;
 					} else {
 						own.Invalidate();
 					}

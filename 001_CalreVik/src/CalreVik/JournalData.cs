@@ -67,8 +67,8 @@ namespace CalreVik
 					{
 						phones[i] = phonelist[i].Value;
 					}
-					ContactItem cnt = new ContactItem(abperson.Current.FirstName, abperson.Current.LastName, phones, abperson.Current.Id);
-					tempPerson = new JournalPersons(cnt, FrogGlobals.lastCalledNum);
+					ContactItem contact = new ContactItem(abperson.Current.FirstName, abperson.Current.LastName, phones, abperson.Current.Id);
+					tempPerson = new JournalPersons(contact, FrogGlobals.lastCalledNum);
 				}
 				else
 				{

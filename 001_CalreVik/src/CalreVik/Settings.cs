@@ -69,7 +69,7 @@ namespace CalreVik
 			
 			// Each key/value pair in currentCountries becomes a section whose radio rows are the
 			// strings in its Value; all these sections share the same caption.
-			var des = new RootElement ("Настройки - II") {
+			var root = new RootElement ("Настройки - II") {
 				from a in FrogGlobals.currentCountries
 				select new Section("Звонок") {
 					from r in a.Value
@@ -91,7 +91,7 @@ namespace CalreVik
 				},
 			};
 			
-			dvc = new DialogViewController (des);
+			dvc = new DialogViewController (root);
 			
 			// Only the dialog's view is added as a subview; the dvc field keeps the reference to
 			// the controller that owns it.
@@ -165,12 +165,12 @@ namespace CalreVik
 			
 			shopDia.Root = root;
 			UIViewController expander = new UIViewController();			
-			var nav4 = new UINavigationController(expander);
+			var modalNav = new UINavigationController(expander);
 			shopDia.NavigationItem.SetRightBarButtonItem( new UIBarButtonItem(UIBarButtonSystemItem.Cancel, (obj, ev) => {
-				nav4.DismissModalViewControllerAnimated(true);
+				modalNav.DismissModalViewControllerAnimated(true);
 			}), false);
 			NavigationController.PushViewController(shopDia, false);
-			NavigationController.PresentModalViewController(nav4, false);
+			NavigationController.PresentModalViewController(modalNav, false);
 		}
 		
 		public override void ViewWillAppear(bool animated)
