@@ -96,7 +96,7 @@ namespace CalreVik
 								totalAid = DB.ReadSID();
 							}
 
-							SendActivationSms("" + totalAid, withSID, totalAid);
+							SendActivationSms(totalAid, withSID, totalAid);
 						} else {
 							Console.WriteLine ("View controller was not registered");
 						}
